@@ -1,0 +1,53 @@
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
+using System;
+using Agilent.MassSpectrometry.GUI2;
+using Agilent.MassSpectrometry.Quantitative;
+
+namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
+{
+	/// <summary>
+	/// Script access to the OutlierDetector class
+	/// </summary>
+	public class OutlierDetector : MarshalByRefObject, IOutlierDetector
+	{
+        private UIState m_uiState;
+
+        internal OutlierDetector(UIState uiState)
+		{
+            m_uiState = uiState;
+		}
+
+		~OutlierDetector()
+		{
+			Dispose(false);
+		}
+
+		internal void Dispose()
+		{
+			Dispose(true);
+		}
+
+		/// <summary>
+		/// Holds no resources of its own, so both dispose paths are empty.
+		/// </summary>
+		private void Dispose(bool disposing)
+		{
+		}
+
+        /// <summary>
+        /// Loads a new Outlier object, as specified, from the current OutlierDetector instance.
+        /// </summary>
+        IOutlier IOutlierDetector.GetOutlier(OutlierColumns outlierType)
+        {
+            // The detector is fetched for whichever batch is currently loaded on every call. The
+            // data set must be a QuantitationDataSet, or the cast throws.
+            var olDetector = Agilent.MassSpectrometry.DataAnalysis.Quantitative.OutlierDetector.GetInstance((QuantitationDataSet)m_uiState.PresentationState.Context.BatchDataSet);
+            var ol = olDetector.GetOutlierByType(outlierType);
+            // No outlier of this type gives null rather than an empty wrapper.
+            if (ol == null)
+                return null;
+            else
+                return new Outlier(m_uiState, ol);
+        }
+    }
+}
