@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Controls2;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls.Properties;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.Globalization;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Configuration;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Controls2;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;

@@ -2,7 +2,6 @@ using System;
 using System.Security;
 
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
-using Agilent.MassSpectrometry.DataAnalysis.Quantitative.AppCommand;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Compliance;
 using ICompliance = Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF.ICompliance;
 

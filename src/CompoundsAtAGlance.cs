@@ -1,5 +1,4 @@
 using Agilent.MassSpectrometry;
-using Agilent.MassSpectrometry.GUI.Controls2;
 using Agilent.MassSpectrometry.GUI.Plot;
 using Agilent.MassSpectrometry.DataAnalysis.ApplicationCommand;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.CompoundsAtAGlance;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid;
-using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Interface;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 
 

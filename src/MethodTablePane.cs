@@ -1,5 +1,6 @@
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodSetup;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIUtils;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls

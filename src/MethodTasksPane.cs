@@ -1,5 +1,6 @@
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodSetup;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 {

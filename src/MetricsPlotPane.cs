@@ -8,7 +8,6 @@ using Agilent.MassSpectrometry.DataAnalysis.Quantitative;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.MetricsPlot;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid;
-using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Utils;
 using Agilent.MassSpectrometry.GUI.Plot;
 
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIUtils;

@@ -1,7 +1,5 @@
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 using System;
-using Agilent.MassSpectrometry.GUI2;
-using Agilent.MassSpectrometry.Quantitative;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 {
@@ -37,7 +35,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         /// <summary>
         /// Loads a new Outlier object, as specified, from the current OutlierDetector instance.
         /// </summary>
-        IOutlier IOutlierDetector.GetOutlier(OutlierColumns outlierType)
+        UIScriptIF.IOutlier IOutlierDetector.GetOutlier(OutlierColumns outlierType)
         {
             // The detector is fetched for whichever batch is currently loaded on every call. The
             // data set must be a QuantitationDataSet, or the cast throws.

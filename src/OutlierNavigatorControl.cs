@@ -451,7 +451,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                 {
                     // The compound key is set before navigating so that the sample navigation
                     // lands on this compound.
-                    m_navigator.CompoundKey = new CompoundKey(compound);
+                    m_navigator.CompoundKey = new UIUtils.CompoundKey(compound);
                     m_navigator.NavigateSample(compound.SampleID);
                 }
             }

@@ -1,7 +1,5 @@
 using System;
 
-using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Utilities;
-using Agilent.CommandContexts;
 
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls

@@ -14,7 +14,7 @@ using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Configuration;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Compliance;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Dialogs;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar;
-using Agilent.MassSpectrometry.CommandModel.Model;
+using ICompliance = Agilent.MassSpectrometry.DataAnalysis.Quantitative.Compliance.ICompliance;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIUtils;

@@ -1,0 +1,108 @@
+// Stand-in for the host application's plot panes (AnalysisForm): the chromatogram/spectrum pane and
+// the calibration curve pane with its curve-fit assistant table. Display settings are plain state;
+// actions on the host's screen are logged.
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Controls2;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid;
+using Agilent.MassSpectrometry.GUI.Plot;
+
+namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
+{
+    public abstract class PlotPaneBase : UserControl
+    {
+        private readonly PlotControl m_plotControl = new PlotControl();
+
+        protected PlotPaneBase()
+        {
+            m_plotControl.Dock = DockStyle.Fill;
+            Controls.Add(m_plotControl);
+            AutoScale = true;
+        }
+
+        public PlotControl PlotControl { get { return m_plotControl; } }
+        public new bool AutoScale { get; set; }
+        public bool CanAutoScale { get { return true; } }
+        public void AutoScaleX() { HostLog.Write(GetType().Name + ".AutoScaleX"); }
+        public void AutoScaleY() { HostLog.Write(GetType().Name + ".AutoScaleY"); }
+        public bool CanCopy { get { return true; } }
+        public void Copy() { HostLog.Write(GetType().Name + ".Copy"); }
+        public void PageSetup() { HostLog.Write(GetType().Name + ".PageSetup"); }
+        public void PrintPreview() { HostLog.Write(GetType().Name + ".PrintPreview"); }
+        public void Print(bool displayDialog) { HostLog.Write(GetType().Name + ".Print"); }
+        public IPropertyPage[] CreatePropertyPages() { return new IPropertyPage[0]; }
+        /// <summary>Writes the pane's display settings into its configuration section.</summary>
+        public virtual void StoreSettings() { }
+    }
+
+    public class ChromSpec : PlotPaneBase
+    {
+        public DataUnit ChromatogramXUnit { get; set; }
+        public bool CanClearManualIntegration { get { return false; } }
+        public bool CanFitToPeak { get { return true; } }
+        public bool CanManualIntegrate { get { return false; } }
+        public bool CanZeroPeak { get { return false; } }
+        public bool CanFitToCalibrationLevel { get { return true; } }
+        public bool CanShowDeconvolutedComponents { get { return false; } }
+        public bool CanShowIntegrationSetupDialog { get { return false; } }
+        public bool CanRestoreIntegrationSetup { get { return false; } }
+        public bool ManualIntegrationMode { get; private set; }
+        public bool FillPeaks { get; set; }
+        public bool FitToPeak { get; set; }
+        public bool FitToLowestLevel { get; set; }
+        public bool FitToHighestLevel { get; set; }
+        public bool NormalizeQualifiers { get; set; }
+        public bool ShowBaselineCalculationPoints { get; set; }
+        public bool ShowBaselines { get; set; }
+        public bool ShowChromatogram { get; set; }
+        public bool ShowIstd { get; set; }
+        public bool ShowQualifierAnnotations { get; set; }
+        public bool ShowQualifiers { get; set; }
+        public bool ShowSpectrum { get; set; }
+        public bool ShowUncertaintyBand { get; set; }
+        public bool ShowDeconvolutedComponents { get; set; }
+        public void EnterManualIntegration() { ManualIntegrationMode = true; }
+        public void ExitManualIntegration() { ManualIntegrationMode = false; }
+        public void ClearManualIntegration() { HostLog.Write("ChromSpec.ClearManualIntegration"); }
+        public void ZeroPeak() { HostLog.Write("ChromSpec.ZeroPeak"); }
+        public void ShowPeakLabelsDialog() { HostLog.Write("ChromSpec.ShowPeakLabelsDialog"); }
+        public void ShowIntegrationSetupDialog() { HostLog.Write("ChromSpec.ShowIntegrationSetupDialog"); }
+        public void RestoreIntegrationSetup() { HostLog.Write("ChromSpec.RestoreIntegrationSetup"); }
+    }
+
+    public class CalCurve : PlotPaneBase
+    {
+        private readonly DataNavigator m_navigator;
+        private readonly GridControlBase m_assistantTable = new GridControlBase();
+
+        public CalCurve(DataNavigator navigator)
+        {
+            m_navigator = navigator;
+        }
+
+        /// <summary>The grid of the calibration rows of the current compound.</summary>
+        public GridControlBase CurveFitAssistantTable
+        {
+            get { return m_assistantTable; }
+        }
+
+        public bool CurveFitAssistantVisible { get; private set; }
+        public void ShowCurveFitAssistant() { CurveFitAssistantVisible = true; }
+        public void HideCurveFitAssistant() { CurveFitAssistantVisible = false; }
+        public bool CurveFitAssistantConfidenceBandVisible { get; set; }
+        public bool CanAcceptAssistantCurve { get { return CurveFitAssistantVisible; } }
+        public void AcceptAssistantCurve() { HostLog.Write("CalCurve.AcceptAssistantCurve"); }
+        public void FitToLevels(IEnumerable<string> levelNames, bool includesOrigin)
+        {
+            HostLog.Write("CalCurve.FitToLevels " + string.Join(",", levelNames) + (includesOrigin ? " +origin" : ""));
+        }
+        public bool IsLogScaleX { get; set; }
+        public bool IsLogScaleY { get; set; }
+        public bool ShowIstdResponses { get; set; }
+        public bool ShowQC { get; set; }
+        public bool ShowCC { get; set; }
+        public bool RelativeConcentration { get; set; }
+        public bool ShowStandardDeviationBars { get; set; }
+    }
+}

@@ -1,0 +1,208 @@
+// Stand-in for the host application's data navigator: the current batch, sample and compound, and
+// the compound keys of the open batch with their filters and sort order.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIUtils;
+
+namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
+{
+    public class DataNavigator
+    {
+        private CompoundKey m_compoundKey;
+
+        public DataNavigator(PresentationState presentationState)
+        {
+            PresentationState = presentationState;
+            TimeSegmentFilter = new TimeSegmentFilterInfo(CompoundFilterType.All, -1);
+            CompoundGroupFilter = new CompoundGroupFilterInfo(CompoundFilterType.All, null);
+            ISTDFilter = new ISTDFilterInfo(CompoundFilterType.All, -1, null);
+            presentationState.BatchFileOpened += delegate { NavigateFirst(); };
+        }
+
+        public PresentationState PresentationState { get; private set; }
+        public short BatchId { get { return PresentationState.BatchId; } }
+        public short SampleId { get; private set; }
+        public short CompoundId { get; private set; }
+
+        public TimeSegmentFilterInfo TimeSegmentFilter { get; set; }
+        public CompoundGroupFilterInfo CompoundGroupFilter { get; set; }
+        public ISTDFilterInfo ISTDFilter { get; set; }
+        public CompoundKeySortType CompoundKeySortType { get; set; }
+
+        private QuantitationDataSet Data { get { return PresentationState.Context.BatchDataSet; } }
+
+        /// <summary>The target compound rows of the open batch.</summary>
+        private IEnumerable<QuantitationDataSet.TargetCompoundRow> Compounds
+        {
+            get
+            {
+                short batchId = BatchId;
+                return Data.TargetCompound.Rows.Cast<QuantitationDataSet.TargetCompoundRow>().Where(r => r.BatchID == batchId);
+            }
+        }
+
+        private QuantitationDataSet.TargetCompoundRow CurrentCompoundRow
+        {
+            get { return Data.TargetCompound.FindByBatchIDSampleIDCompoundID(BatchId, SampleId, CompoundId); }
+        }
+
+        /// <summary>The current compound; setting it moves to that compound in the current sample.</summary>
+        public CompoundKey CompoundKey
+        {
+            get { return m_compoundKey; }
+            set
+            {
+                m_compoundKey = value;
+                QuantitationDataSet.TargetCompoundRow row = FindCompound(SampleId, value);
+                if (row != null)
+                    CompoundId = row.CompoundID;
+            }
+        }
+
+        private QuantitationDataSet.TargetCompoundRow FindCompound(short sampleId, CompoundKey key)
+        {
+            if (key == null) return null;
+            return Compounds.FirstOrDefault(r => r.SampleID == sampleId && key.Equals(new CompoundKey(r)));
+        }
+
+        /// <summary>Moves to a sample and, where the sample has it, to the current compound in it.</summary>
+        public void NavigateSample(short sampleId)
+        {
+            SampleId = sampleId;
+            QuantitationDataSet.TargetCompoundRow row = FindCompound(sampleId, m_compoundKey);
+            if (row != null)
+                CompoundId = row.CompoundID;
+        }
+
+        public void NavigateCompound(short sampleId, short compoundId)
+        {
+            SampleId = sampleId;
+            CompoundId = compoundId;
+            QuantitationDataSet.TargetCompoundRow row = CurrentCompoundRow;
+            if (row != null)
+                m_compoundKey = new CompoundKey(row);
+        }
+
+        /// <summary>Puts the navigator on the first sample of the batch and its first compound.</summary>
+        private void NavigateFirst()
+        {
+            short batchId = BatchId;
+            QuantitationDataSet.BatchRow sample = Data.Batch.Rows.Cast<QuantitationDataSet.BatchRow>().FirstOrDefault(r => r.BatchID == batchId);
+            m_compoundKey = null;
+            SampleId = sample == null ? (short)-1 : sample.SampleID;
+            CompoundId = -1;
+            QuantitationDataSet.TargetCompoundRow compound = Compounds.FirstOrDefault(r => r.SampleID == SampleId);
+            if (compound != null)
+                NavigateCompound(SampleId, compound.CompoundID);
+        }
+
+        public bool IsSampleValid { get { return Data.Batch.FindByBatchIDSampleID(BatchId, SampleId) != null; } }
+        public bool IsCompoundValid { get { return CurrentCompoundRow != null; } }
+
+        /// <summary>The ISTD row of the current compound in the current sample, or null.</summary>
+        public QuantitationDataSet.TargetCompoundRow CurrentIstdRow
+        {
+            get
+            {
+                QuantitationDataSet.TargetCompoundRow row = CurrentCompoundRow;
+                if (row == null || row.IsISTDCompoundIDNull())
+                    return null;
+                return Data.TargetCompound.FindByBatchIDSampleIDCompoundID(row.BatchID, row.SampleID, row.ISTDCompoundID);
+            }
+        }
+
+        public bool HasIstd { get { return CurrentIstdRow != null; } }
+
+        /// <summary>One key per distinct compound name, time segment and group, filtered and sorted.</summary>
+        public CompoundKey[] GetFilteredCompoundKeys()
+        {
+            List<QuantitationDataSet.TargetCompoundRow> firsts = new List<QuantitationDataSet.TargetCompoundRow>();
+            HashSet<CompoundKey> seen = new HashSet<CompoundKey>();
+            foreach (QuantitationDataSet.TargetCompoundRow row in Compounds)
+            {
+                if (seen.Add(new CompoundKey(row)) && Passes(row))
+                    firsts.Add(row);
+            }
+            IEnumerable<QuantitationDataSet.TargetCompoundRow> sorted;
+            switch (CompoundKeySortType)
+            {
+                case CompoundKeySortType.CompoundName:
+                    sorted = firsts.OrderBy(r => new CompoundKey(r));
+                    break;
+                case CompoundKeySortType.RetentionTime:
+                    sorted = firsts.OrderBy(r => r.IsRetentionTimeNull() ? double.MaxValue : r.RetentionTime);
+                    break;
+                default:
+                    sorted = firsts.OrderBy(r => r.CompoundID);
+                    break;
+            }
+            return sorted.Select(r => new CompoundKey(r)).ToArray();
+        }
+
+        private bool Passes(QuantitationDataSet.TargetCompoundRow row)
+        {
+            if (TimeSegmentFilter.Type == CompoundFilterType.Specified
+                && (row.IsTimeSegmentNull() || row.TimeSegment != TimeSegmentFilter.TimeSegment))
+                return false;
+            if (CompoundGroupFilter.Type == CompoundFilterType.Specified
+                && (row.IsCompoundGroupNull() || row.CompoundGroup != CompoundGroupFilter.CompoundGroup))
+                return false;
+            if (ISTDFilter.Type == CompoundFilterType.Specified && row.CompoundID != ISTDFilter.CompoundId
+                && (row.IsISTDCompoundIDNull() || row.ISTDCompoundID != ISTDFilter.CompoundId))
+                return false;
+            return true;
+        }
+
+        private int CurrentKeyIndex(CompoundKey[] keys)
+        {
+            return m_compoundKey == null ? -1 : Array.IndexOf(keys, m_compoundKey);
+        }
+
+        public bool HasNextCompoundKey()
+        {
+            CompoundKey[] keys = GetFilteredCompoundKeys();
+            return CurrentKeyIndex(keys) < keys.Length - 1;
+        }
+
+        public bool HasPreviousCompoundKey()
+        {
+            return CurrentKeyIndex(GetFilteredCompoundKeys()) > 0;
+        }
+
+        public void GoToNextCompoundKey()
+        {
+            CompoundKey[] keys = GetFilteredCompoundKeys();
+            int i = CurrentKeyIndex(keys);
+            if (i < keys.Length - 1)
+                CompoundKey = keys[i + 1];
+        }
+
+        public void GoToPreviousCompoundKey()
+        {
+            CompoundKey[] keys = GetFilteredCompoundKeys();
+            int i = CurrentKeyIndex(keys);
+            if (i > 0)
+                CompoundKey = keys[i - 1];
+        }
+
+        public TimeSegmentFilterInfo[] GetTimeSegmentFilters()
+        {
+            return Compounds.Where(r => !r.IsTimeSegmentNull()).Select(r => r.TimeSegment).Distinct().OrderBy(t => t)
+                .Select(t => new TimeSegmentFilterInfo(CompoundFilterType.Specified, t)).ToArray();
+        }
+
+        public CompoundGroupFilterInfo[] GetCompoundGroupFilters()
+        {
+            return Compounds.Where(r => !r.IsCompoundGroupNull()).Select(r => r.CompoundGroup).Distinct().OrderBy(g => g, StringComparer.Ordinal)
+                .Select(g => new CompoundGroupFilterInfo(CompoundFilterType.Specified, g)).ToArray();
+        }
+
+        public ISTDFilterInfo[] GetISTDFilters()
+        {
+            return Compounds.Where(r => !r.IsISTDFlagNull() && r.ISTDFlag)
+                .Select(r => new ISTDFilterInfo(CompoundFilterType.Specified, r.CompoundID, r.IsCompoundNameNull() ? null : r.CompoundName))
+                .Distinct().OrderBy(f => f.CompoundId).ToArray();
+        }
+    }
+}

@@ -1,0 +1,166 @@
+// Stand-in for the host application's grid (Grid.GridControlBase), built on the grid control
+// stand-in: column visibility and order, sorting, column settings files and the clipboard and print
+// members, with logical names equal to the raw band and column keys.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Infragistics.Win.UltraWinGrid;
+
+namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
+{
+    public class GridControlBase : UltraGrid
+    {
+        public string LastRawBandName { get; private set; }
+        public string LastRawColumnName { get; private set; }
+        public bool Expanded { get; private set; }
+
+        private UltraGridBand Band(string band)
+        {
+            return DisplayLayout.Bands.Exists(band) ? DisplayLayout.Bands[band] : null;
+        }
+
+        private UltraGridColumn Column(string band, string column)
+        {
+            UltraGridBand b = Band(band);
+            LastRawBandName = band;
+            LastRawColumnName = column;
+            return b != null && b.Columns.Exists(column) ? b.Columns[column] : null;
+        }
+
+        public string[] GetColumnNames(string logicalBandName)
+        {
+            UltraGridBand band = Band(logicalBandName);
+            return band == null ? new string[0] : band.Columns.Select(c => c.Key).ToArray();
+        }
+
+        public string GetColumnCaption(string logicalBandName, string logicalColumnName)
+        {
+            UltraGridColumn column = Column(logicalBandName, logicalColumnName);
+            return column == null ? null : column.Caption;
+        }
+
+        public string GetLogicalBandName(string rawBandName, string rawColumnName) { return rawBandName; }
+        public string GetLogicalColumnName(string rawBandName, string rawColumnName) { return rawColumnName; }
+
+        public void HideColumn(string logicalBandName, string logicalColumnName)
+        {
+            UltraGridColumn column = Column(logicalBandName, logicalColumnName);
+            if (column != null)
+                column.Hidden = true;
+        }
+
+        /// <summary>Shows a column and moves it after the given column (first when none is given).</summary>
+        public void ShowColumn(string logicalBandName, string logicalColumnName, string columnNameAfter)
+        {
+            UltraGridColumn column = Column(logicalBandName, logicalColumnName);
+            if (column == null)
+                return;
+            column.Hidden = false;
+            ColumnsCollection columns = column.Band.Columns;
+            int after = columnNameAfter == null ? -1 : columns.IndexOf(columnNameAfter);
+            columns.Move(column, after < columns.IndexOf(column) ? after + 1 : after);
+        }
+
+        public bool IsColumnVisible(string logicalBandName, string logicalColumnName)
+        {
+            UltraGridColumn column = Column(logicalBandName, logicalColumnName);
+            return column != null && !column.Hidden;
+        }
+
+        public void Sort(string rawBandName, string rawColumnName, bool ascending)
+        {
+            UltraGridColumn column = Column(rawBandName, rawColumnName);
+            if (column == null)
+                return;
+            List<UltraGridRow> rows = column.Band.Rows;
+            List<UltraGridRow> sorted = (ascending ? rows.OrderBy(r => r.GetCellValue(column), Comparer<object>.Create(CompareValues))
+                : rows.OrderByDescending(r => r.GetCellValue(column), Comparer<object>.Create(CompareValues))).ToList();
+            rows.Clear();
+            rows.AddRange(sorted);
+        }
+
+        private static int CompareValues(object x, object y)
+        {
+            if (x == DBNull.Value) return y == DBNull.Value ? 0 : -1;
+            if (y == DBNull.Value) return 1;
+            return ((IComparable)x).CompareTo(y);
+        }
+
+        /// <summary>Puts every band's rows back in the order of its table.</summary>
+        public void ResetSort()
+        {
+            foreach (UltraGridBand band in DisplayLayout.Bands)
+                band.Rows.Sort((a, b) => band.Table.Rows.IndexOf(a.ListObject).CompareTo(band.Table.Rows.IndexOf(b.ListObject)));
+        }
+
+        /// <summary>Shows every column in the order of its table.</summary>
+        public void ResetColumns()
+        {
+            foreach (UltraGridBand band in DisplayLayout.Bands)
+            {
+                foreach (DataColumn c in band.Table.Columns)
+                {
+                    band.Columns[c.ColumnName].Hidden = false;
+                    band.Columns.Move(band.Columns[c.ColumnName], c.Ordinal);
+                }
+            }
+        }
+
+        public bool SupportsSaveLoadColumnSettings() { return true; }
+
+        /// <summary>Writes one line per band: its key, then its visible columns in order.</summary>
+        public void SaveColumnSettings(string file)
+        {
+            using (StreamWriter writer = new StreamWriter(file))
+            {
+                foreach (UltraGridBand band in DisplayLayout.Bands)
+                    writer.WriteLine(band.Key + "\t" + string.Join("\t", band.Columns.Where(c => !c.Hidden).Select(c => c.Key)));
+            }
+        }
+
+        /// <summary>Shows the listed columns of each band in the listed order and hides the others.</summary>
+        public void LoadColumnSettings(string file)
+        {
+            foreach (string line in File.ReadAllLines(file))
+            {
+                string[] parts = line.Split('\t');
+                UltraGridBand band = Band(parts[0]);
+                if (band == null)
+                    continue;
+                foreach (UltraGridColumn column in band.Columns)
+                    column.Hidden = Array.IndexOf(parts, column.Key, 1) < 0;
+                for (int i = 1; i < parts.Length; i++)
+                {
+                    if (band.Columns.Exists(parts[i]))
+                        band.Columns.Move(band.Columns[parts[i]], i - 1);
+                }
+            }
+        }
+
+        public void AutoFitColumns() { HostLog.Write("Grid.AutoFitColumns"); }
+        public void ShowColumnsDialog() { HostLog.Write("Grid.ShowColumnsDialog"); }
+        public bool CanExpandAll { get { return DisplayLayout.Bands.Count > 1; } }
+        public void ExpandAll() { Expanded = true; }
+        public void CollapseAll() { Expanded = false; }
+
+        public bool CanCopy { get { return Selected.Rows.Count > 0; } }
+        public void Copy() { HostLog.Write("Grid.Copy " + Selected.Rows.Count); }
+        public bool CanDelete { get { return false; } }
+        public void Delete() { HostLog.Write("Grid.Delete"); }
+        public bool CanPaste { get { return false; } }
+        public void Paste() { HostLog.Write("Grid.Paste"); }
+        public bool CanPrint { get { return DisplayLayout.Bands.Count > 0; } }
+        public void PageSetup() { HostLog.Write("Grid.PageSetup"); }
+        public void Print(bool displayDialog) { HostLog.Write("Grid.Print"); }
+        public void DisplayPrintPreview() { HostLog.Write("Grid.PrintPreview"); }
+    }
+
+    /// <summary>A grid whose columns can be plotted.</summary>
+    public interface IPlottableGrid
+    {
+        string GetPlottableColumn(string column);
+        bool IsPlottableColumn(string plottableColumn);
+    }
+}
