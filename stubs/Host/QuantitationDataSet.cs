@@ -97,7 +97,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             public TargetQualifierDataTable()
                 : base(SchemaConsts.TargetQualifierTableName, new[] { "BatchID", "SampleID", "CompoundID", "QualifierID" },
                     "BatchID", typeof(short), "SampleID", typeof(short), "CompoundID", typeof(short),
-                    "QualifierID", typeof(short)) { }
+                    "QualifierID", typeof(short), "RelativeResponse", typeof(double)) { }
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) { return new TargetQualifierRow(builder); }
         }
 
@@ -107,7 +107,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
                 : base(SchemaConsts.CalibrationTableName, new[] { "BatchID", "SampleID", "CompoundID", "LevelID" },
                     "BatchID", typeof(short), "SampleID", typeof(short), "CompoundID", typeof(short),
                     "LevelID", typeof(short), "CalibrationType", typeof(string),
-                    "CalibrationSTDPathName", typeof(string)) { }
+                    "CalibrationSTDPathName", typeof(string), "LevelConcentration", typeof(double)) { }
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) { return new CalibrationRow(builder); }
         }
 

@@ -54,6 +54,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
             foreach (DockableControlPane pane in DockManager.ControlPanes)
                 ToolbarsManager.Add(pane.Key, pane.Key.Replace("Pane", ""));
             ResetLayout();
+            PresentationState.MethodEditingStarting += delegate { ShowMethodPanes(true); };
+            PresentationState.MethodEditingEnding += delegate { ShowMethodPanes(false); };
+        }
+
+        /// <summary>The method table and tasks panes are open while a method is edited.</summary>
+        private void ShowMethodPanes(bool show)
+        {
+            DockManager.ControlPanes["MethodTablePane"].Closed = !show;
+            DockManager.ControlPanes["MethodTasksPane"].Closed = !show;
         }
 
         private void AddPane(string key, Control control)

@@ -1,6 +1,6 @@
-// Stand-in for the host application's plot panes (AnalysisForm): the chromatogram/spectrum pane and
-// the calibration curve pane with its curve-fit assistant table. Display settings are plain state;
-// actions on the host's screen are logged.
+// Stand-in for the host application's plot panes (AnalysisForm): the base of the plot panes and the
+// chromatogram/spectrum pane. Display settings are plain state; actions on the host's screen are
+// logged.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -36,7 +36,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         public virtual void StoreSettings() { }
     }
 
-    public class ChromSpec : PlotPaneBase
+    public partial class ChromSpec : PlotPaneBase
     {
         public DataUnit ChromatogramXUnit { get; set; }
         public bool CanClearManualIntegration { get { return false; } }
@@ -69,40 +69,5 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         public void ShowPeakLabelsDialog() { HostLog.Write("ChromSpec.ShowPeakLabelsDialog"); }
         public void ShowIntegrationSetupDialog() { HostLog.Write("ChromSpec.ShowIntegrationSetupDialog"); }
         public void RestoreIntegrationSetup() { HostLog.Write("ChromSpec.RestoreIntegrationSetup"); }
-    }
-
-    public class CalCurve : PlotPaneBase
-    {
-        private readonly DataNavigator m_navigator;
-        private readonly GridControlBase m_assistantTable = new GridControlBase();
-
-        public CalCurve(DataNavigator navigator)
-        {
-            m_navigator = navigator;
-        }
-
-        /// <summary>The grid of the calibration rows of the current compound.</summary>
-        public GridControlBase CurveFitAssistantTable
-        {
-            get { return m_assistantTable; }
-        }
-
-        public bool CurveFitAssistantVisible { get; private set; }
-        public void ShowCurveFitAssistant() { CurveFitAssistantVisible = true; }
-        public void HideCurveFitAssistant() { CurveFitAssistantVisible = false; }
-        public bool CurveFitAssistantConfidenceBandVisible { get; set; }
-        public bool CanAcceptAssistantCurve { get { return CurveFitAssistantVisible; } }
-        public void AcceptAssistantCurve() { HostLog.Write("CalCurve.AcceptAssistantCurve"); }
-        public void FitToLevels(IEnumerable<string> levelNames, bool includesOrigin)
-        {
-            HostLog.Write("CalCurve.FitToLevels " + string.Join(",", levelNames) + (includesOrigin ? " +origin" : ""));
-        }
-        public bool IsLogScaleX { get; set; }
-        public bool IsLogScaleY { get; set; }
-        public bool ShowIstdResponses { get; set; }
-        public bool ShowQC { get; set; }
-        public bool ShowCC { get; set; }
-        public bool RelativeConcentration { get; set; }
-        public bool ShowStandardDeviationBars { get; set; }
     }
 }

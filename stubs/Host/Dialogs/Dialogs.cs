@@ -1,4 +1,4 @@
-// Stand-in for the host application's dialogs (Dialogs): command progress, batch attributes, row
+// Stand-in for the host application's dialogs (Dialogs): batch attributes, row
 // selection with its shift-retention-time and average-qualifier-ratios forms, help ids and plot
 // export.
 using System;
@@ -11,28 +11,6 @@ using Agilent.MassSpectrometry.GUI.Plot;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Dialogs
 {
-    /// <summary>Runs a command while a progress form shows.</summary>
-    public class ProgressDialog : Form
-    {
-        private ProgressDialog(string text)
-        {
-            Text = text;
-            Size = new Size(300, 100);
-            StartPosition = FormStartPosition.CenterParent;
-            Controls.Add(new ProgressBar { Style = ProgressBarStyle.Marquee, Dock = DockStyle.Fill });
-        }
-
-        public static object Show(IWin32Window owner, PresentationState presentationState, AppCommandBase cmd)
-        {
-            using (ProgressDialog dialog = new ProgressDialog(cmd.ActionString))
-            {
-                dialog.Show(owner);
-                dialog.Update();
-                return presentationState.ExecuteCommand(cmd);
-            }
-        }
-    }
-
     public class BatchAttributesDialog : Form
     {
         private readonly Label m_label = new Label { Dock = DockStyle.Fill };

@@ -21,6 +21,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodSetup
             m_grid.Dock = DockStyle.Fill;
             Controls.Add(m_grid);
             TimeSegmentFilterInfo = new TimeSegmentFilterInfo(CompoundFilterType.All, -1);
+            presentationState.MethodEditingStarting += delegate
+            {
+                m_grid.SetDataBinding(presentationState.Context.MethodDataSet, SchemaConsts.TargetCompoundTableName,
+                    SchemaConsts.TargetQualifierTableName, SchemaConsts.CalibrationTableName);
+            };
+            presentationState.MethodEditingEnding += delegate { m_grid.SetDataBinding(null); };
         }
 
         public GridControlBase GridControl { get { return m_grid; } }
