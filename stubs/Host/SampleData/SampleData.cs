@@ -61,7 +61,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.SampleData
 
         public void HideSignal(Signal signal) { m_displayed.RemoveAll(s => CompareSignal(s, signal) == 0); }
 
-        public new bool AutoScale { get; set; }
+        public bool AutoScale { get; set; }
         public bool CanAutoScale { get { return true; } }
         public void AutoScaleX() { HostLog.Write("SampleData.AutoScaleX"); }
         public void AutoScaleY() { HostLog.Write("SampleData.AutoScaleY"); }
