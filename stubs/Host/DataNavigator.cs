@@ -14,10 +14,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
         public DataNavigator(PresentationState presentationState)
         {
             PresentationState = presentationState;
+            ClearFilters();
+            presentationState.BatchFileOpened += delegate { ClearFilters(); NavigateFirst(); };
+        }
+
+        private void ClearFilters()
+        {
             TimeSegmentFilter = new TimeSegmentFilterInfo(CompoundFilterType.All, -1);
             CompoundGroupFilter = new CompoundGroupFilterInfo(CompoundFilterType.All, null);
             ISTDFilter = new ISTDFilterInfo(CompoundFilterType.All, -1, null);
-            presentationState.BatchFileOpened += delegate { NavigateFirst(); };
         }
 
         public PresentationState PresentationState { get; private set; }

@@ -1,12 +1,13 @@
 // Stand-in for the host application's worktable pane (AnalysisForm.Worktable): the grid of the open
-// batch, sample stepping through the samples that the display settings let through, the view modes
-// and the outlier flags and filters.
+// batch, sample stepping through the samples that the display settings let through, the view modes,
+// the ids of the grid's active row and the outlier flags and filters.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.FlagAndFilter;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid;
+using Infragistics.Win.UltraWinGrid;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
 {
@@ -16,10 +17,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
     {
         private readonly DataNavigator m_navigator;
         private readonly GridControlBase m_grid = new GridControlBase();
+        private readonly SampleFilter m_types;
+        private readonly SampleFilter m_groups;
 
         public Worktable(DataNavigator navigator)
         {
             m_navigator = navigator;
+            m_types = new SampleFilter(this, "SampleType");
+            m_groups = new SampleFilter(this, "SampleGroup");
             m_grid.Dock = DockStyle.Fill;
             Controls.Add(m_grid);
             FlagFilterManager = new FlagFilterManager(navigator.PresentationState.Context.BatchDataSet);
@@ -27,6 +32,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
             {
                 QuantitationDataSet data = navigator.PresentationState.Context.BatchDataSet;
                 m_grid.SetDataBinding(data);
+                m_types.DisplayAll = true;
+                m_groups.DisplayAll = true;
             };
         }
 
@@ -35,26 +42,119 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         public TableViewMode TableViewMode { get; set; }
         public bool LockSampleColumns { get; set; }
         public bool SingleCompoundMode { get; set; }
-        public bool DisplayAllSampleTypes { get; set; }
-        public bool DisplayAllSampleGroups { get; set; }
-        public bool GetDisplaySampleType(string type) { return true; }
-        public void SetDisplaySampleType(string type, bool display) { }
-        public bool GetDisplaySampleGroup(string group) { return true; }
-        public void SetDisplaySampleGroup(string group, bool display) { }
-        public string[] GetDisplayedSampleTypes() { return new string[0]; }
-        public string[] GetDisplayedSampleGroups() { return new string[0]; }
-        public void RefreshSampleFilter() { }
-        public bool HasNextSample { get { return false; } }
-        public bool HasPrevSample { get { return false; } }
-        public void NextSample() { }
-        public void PrevSample() { }
-        public short CurrentLevelId { get { return -1; } }
-        public short CurrentPeakId { get { return -1; } }
-        public short CurrentQualifierId { get { return -1; } }
-        public bool CanStartAutoReview { get { return false; } }
+
+        /// <summary>The samples of the open batch, in batch order.</summary>
+        private List<QuantitationDataSet.BatchRow> Samples
+        {
+            get
+            {
+                short batchId = m_navigator.BatchId;
+                return m_navigator.PresentationState.Context.BatchDataSet.Batch.Rows.Cast<QuantitationDataSet.BatchRow>()
+                    .Where(r => r.BatchID == batchId).ToList();
+            }
+        }
+
+        public bool DisplayAllSampleTypes { get { return m_types.DisplayAll; } set { m_types.DisplayAll = value; } }
+        public bool DisplayAllSampleGroups { get { return m_groups.DisplayAll; } set { m_groups.DisplayAll = value; } }
+        public bool GetDisplaySampleType(string type) { return m_types.Get(type); }
+        public void SetDisplaySampleType(string type, bool display) { m_types.Set(type, display); }
+        public bool GetDisplaySampleGroup(string group) { return m_groups.Get(group); }
+        public void SetDisplaySampleGroup(string group, bool display) { m_groups.Set(group, display); }
+        public string[] GetDisplayedSampleTypes() { return m_types.Displayed; }
+        public string[] GetDisplayedSampleGroups() { return m_groups.Displayed; }
+        public void RefreshSampleFilter() { HostLog.Write("Worktable.RefreshSampleFilter"); }
+
+        /// <summary>The nearest sample in the given direction from the current one that the settings let through, or null.</summary>
+        private QuantitationDataSet.BatchRow Step(int step)
+        {
+            List<QuantitationDataSet.BatchRow> samples = Samples;
+            short current = m_navigator.SampleId;
+            for (int i = samples.FindIndex(r => r.SampleID == current) + step; i >= 0 && i < samples.Count; i += step)
+            {
+                if (m_types.Passes(samples[i]) && m_groups.Passes(samples[i]))
+                    return samples[i];
+            }
+            return null;
+        }
+
+        public bool HasNextSample { get { return Step(1) != null; } }
+        public bool HasPrevSample { get { return Step(-1) != null; } }
+        public void NextSample() { MoveTo(Step(1)); }
+        public void PrevSample() { MoveTo(Step(-1)); }
+
+        private void MoveTo(QuantitationDataSet.BatchRow sample)
+        {
+            if (sample != null)
+                m_navigator.NavigateSample(sample.SampleID);
+        }
+
+        public short CurrentLevelId { get { return ActiveRowId("LevelID", SchemaConsts.CalibrationTableName); } }
+        public short CurrentPeakId { get { return ActiveRowId("PeakID", SchemaConsts.PeakTableName); } }
+
+        public short CurrentQualifierId
+        {
+            get { return ActiveRowId("QualifierID", SchemaConsts.TargetQualifierTableName, SchemaConsts.PeakQualifierTableName); }
+        }
+
+        /// <summary>The id column of the grid's active row when that row is of one of the tables, else -1.</summary>
+        private short ActiveRowId(string column, params string[] tables)
+        {
+            UltraGridRow row = m_grid.ActiveRow;
+            return row != null && Array.IndexOf(tables, row.Band.Key) >= 0 ? (short)row.ListObject[column] : (short)-1;
+        }
+
+        public bool CanStartAutoReview { get { return m_navigator.PresentationState.HasBatch; } }
         public void StartAutoReview(bool reviewCompounds) { HostLog.Write("Worktable.StartAutoReview " + reviewCompounds); }
         public void ShowSelectOutliersDialog() { HostLog.Write("Worktable.ShowSelectOutliersDialog"); }
-        public bool CanFillDown { get { return false; } }
+        public bool CanFillDown { get { return m_grid.ActiveCell != null && m_grid.Selected.Rows.Count > 1; } }
         public void FillDown() { HostLog.Write("Worktable.FillDown"); }
+
+        /// <summary>The values of one sample column that the worktable hides; a sample without a value always shows.</summary>
+        private sealed class SampleFilter
+        {
+            private readonly Worktable m_owner;
+            private readonly string m_column;
+            private readonly HashSet<string> m_hidden = new HashSet<string>();
+
+            internal SampleFilter(Worktable owner, string column)
+            {
+                m_owner = owner;
+                m_column = column;
+            }
+
+            /// <summary>The distinct values of the column in the open batch.</summary>
+            private IEnumerable<string> Values
+            {
+                get { return m_owner.Samples.Where(r => !r.IsNull(m_column)).Select(r => (string)r[m_column]).Distinct(); }
+            }
+
+            /// <summary>True while no value of the batch is hidden; false hides them all.</summary>
+            internal bool DisplayAll
+            {
+                get { return !Values.Any(m_hidden.Contains); }
+                set
+                {
+                    m_hidden.Clear();
+                    if (!value)
+                        m_hidden.UnionWith(Values);
+                }
+            }
+
+            internal string[] Displayed { get { return Values.Where(Get).ToArray(); } }
+            internal bool Get(string value) { return !m_hidden.Contains(value); }
+
+            internal void Set(string value, bool display)
+            {
+                if (display)
+                    m_hidden.Remove(value);
+                else
+                    m_hidden.Add(value);
+            }
+
+            internal bool Passes(QuantitationDataSet.BatchRow sample)
+            {
+                return sample.IsNull(m_column) || Get((string)sample[m_column]);
+            }
+        }
     }
 }
