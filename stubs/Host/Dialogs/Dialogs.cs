@@ -123,10 +123,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Dialogs
             m_grid.Columns.Add(column);
         }
 
-        /// <summary>Selects (or unselects) the rows that match the condition.</summary>
+        /// <summary>
+        /// Selects (or unselects) the rows that match the condition; without MultiSelect a selection
+        /// replaces the earlier one and takes the first matching row only.
+        /// </summary>
         public void SelectRows(string condition, bool select)
         {
             m_pendingSelections.Add(new KeyValuePair<string, bool>(condition, select));
+            ApplySelections();
+        }
+
+        /// <summary>The grid selects its first row when shown; only the asked-for selection stays.</summary>
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
             ApplySelections();
         }
 
@@ -138,11 +148,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Dialogs
             foreach (KeyValuePair<string, bool> selection in m_pendingSelections)
             {
                 HashSet<DataRow> matches = new HashSet<DataRow>(m_dataView.Table.Select(selection.Key));
+                if (selection.Value && !MultiSelect)
+                    m_grid.ClearSelection();
                 foreach (DataGridViewRow row in m_grid.Rows)
                 {
                     DataRowView view = row.DataBoundItem as DataRowView;
                     if (view != null && matches.Contains(view.Row))
+                    {
                         row.Selected = selection.Value;
+                        if (selection.Value && !MultiSelect)
+                            break;
+                    }
                 }
             }
         }
