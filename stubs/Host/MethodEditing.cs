@@ -33,7 +33,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             QuantitationDataSet method = m_context.MethodDataSet;
             if (method == null)
                 return new int[0];
-            return method.TargetCompound.Rows.Cast<QuantitationDataSet.TargetCompoundRow>()
+            return method.TargetCompound.Select().Cast<QuantitationDataSet.TargetCompoundRow>()
                 .Where(r => !r.IsTimeSegmentNull()).Select(r => r.TimeSegment).Distinct().OrderBy(t => t).ToArray();
         }
 
@@ -42,7 +42,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             QuantitationDataSet method = m_context.MethodDataSet;
             if (method == null)
                 return null;
-            return method.TargetCompound.Rows.Cast<QuantitationDataSet.TargetCompoundRow>().FirstOrDefault(r => r.CompoundID == compoundId);
+            return method.TargetCompound.Select().Cast<QuantitationDataSet.TargetCompoundRow>().FirstOrDefault(r => r.CompoundID == compoundId);
         }
 
         public QuantitationDataSet.TargetCompoundRow GetTargetCompoundRow()
@@ -75,7 +75,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
         public void NavigateCalibration(short compoundId, short levelId)
         {
             QuantitationDataSet method = m_context.MethodDataSet;
-            if (method == null || !method.Calibration.Rows.Cast<QuantitationDataSet.CalibrationRow>()
+            if (method == null || !method.Calibration.Select().Cast<QuantitationDataSet.CalibrationRow>()
                     .Any(c => c.CompoundID == compoundId && c.LevelID == levelId))
                 return;
             CurrentObject = EditMethodObject.Calibration;
@@ -138,9 +138,47 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             return context.EditingMethod && context.MethodDataSet != null ? new MethodSetupSession(context) : null;
         }
 
+        /// <summary>
+        /// One message per finding in the method's current (not deleted) rows: a compound with no
+        /// retention time (Error), a qualifier with no relative response (Warning), a calibration
+        /// level with no concentration (Error), a non-ISTD compound with no ISTD while the method
+        /// has an ISTD compound (Info).
+        /// </summary>
         public MethodValidationMessage[] ValidateMethodSetup()
         {
-            return new MethodValidationMessage[0];
+            QuantitationDataSet method = m_context.MethodDataSet;
+            List<MethodValidationMessage> messages = new List<MethodValidationMessage>();
+            void Add(ValidationMessageType type, string table, string column, object rowId, string format, params object[] args)
+            {
+                messages.Add(new MethodValidationMessage(type, table, column, rowId, string.Format(format, args)));
+            }
+
+            QuantitationDataSet.TargetCompoundRow[] compounds = method.TargetCompound.Select().Cast<QuantitationDataSet.TargetCompoundRow>().ToArray();
+            bool hasIstd = compounds.Any(c => !c.IsISTDFlagNull() && c.ISTDFlag);
+            foreach (QuantitationDataSet.TargetCompoundRow c in compounds)
+            {
+                if (c.IsRetentionTimeNull())
+                    Add(ValidationMessageType.Error, SchemaConsts.TargetCompoundTableName, "RetentionTime",
+                        new TargetCompoundRowId(c.CompoundID), "Compound {0} has no retention time.", c.CompoundID);
+                if (hasIstd && (c.IsISTDFlagNull() || !c.ISTDFlag) && c.IsISTDCompoundIDNull())
+                    Add(ValidationMessageType.Info, SchemaConsts.TargetCompoundTableName, "ISTDCompoundID",
+                        new TargetCompoundRowId(c.CompoundID), "Compound {0} has no ISTD.", c.CompoundID);
+            }
+            foreach (QuantitationDataSet.TargetQualifierRow q in method.TargetQualifier.Select())
+            {
+                if (q.IsNull("RelativeResponse"))
+                    Add(ValidationMessageType.Warning, SchemaConsts.TargetQualifierTableName, "RelativeResponse",
+                        new TargetQualifierRowId(q.CompoundID, q.QualifierID), "Qualifier {1} of compound {0} has no relative response.",
+                        q.CompoundID, q.QualifierID);
+            }
+            foreach (QuantitationDataSet.CalibrationRow l in method.Calibration.Select())
+            {
+                if (l.IsNull("LevelConcentration"))
+                    Add(ValidationMessageType.Error, SchemaConsts.CalibrationTableName, "LevelConcentration",
+                        new CalibrationRowId(l.CompoundID, l.LevelID), "Level {1} of compound {0} has no concentration.",
+                        l.CompoundID, l.LevelID);
+            }
+            return messages.ToArray();
         }
     }
 }
