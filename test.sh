@@ -13,7 +13,7 @@ if [ -z "${DISPLAY:-}" ]; then
   n=90; while [ -e /tmp/.X$n-lock ]; do n=$((n + 1)); done
   Xvfb :$n -screen 0 1280x1024x24 >/dev/null 2>&1 & XVFB_PID=$!
   export DISPLAY=:$n
-  sleep 1
+  for i in $(seq 50); do [ -S /tmp/.X11-unix/X$n ] && break; sleep 0.2; done
 fi
 export MONO_IOMAP=all
 RUNNER="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net452/xunit.console.exe"
