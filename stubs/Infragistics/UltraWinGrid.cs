@@ -16,7 +16,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         public UltraGridLayout DisplayLayout { get { return m_layout; } }
         public SelectedItems Selected { get { return m_selected; } }
-        public object DataSource { get; private set; }
         public UltraGridRow ActiveRow { get; set; }
         public UltraGridCell ActiveCell { get; set; }
 
@@ -25,7 +24,6 @@ namespace Infragistics.Win.UltraWinGrid
         /// </summary>
         public void SetDataBinding(object dataSource, params string[] tableNames)
         {
-            DataSource = dataSource;
             m_layout.Bands.Clear();
             m_selected.Rows.Clear();
             ActiveRow = null;
@@ -56,7 +54,6 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private readonly List<T> m_items = new List<T>();
         public int Count { get { return m_items.Count; } }
-        public T this[int index] { get { return m_items[index]; } }
         public T this[string key]
         {
             get
@@ -124,7 +121,6 @@ namespace Infragistics.Win.UltraWinGrid
         public string Key { get; private set; }
         public string Caption { get; set; }
         public bool Hidden { get; set; }
-        public int Width { get; set; }
     }
 
     public class UltraGridRow
@@ -154,7 +150,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         public UltraGridRow Row { get; private set; }
         public UltraGridColumn Column { get; private set; }
-        public object Value { get { return Row.GetCellValue(Column); } }
     }
 
     public class SelectedItems

@@ -14,7 +14,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
     {
         public string LastRawBandName { get; private set; }
         public string LastRawColumnName { get; private set; }
-        public bool Expanded { get; private set; }
 
         private UltraGridBand Band(string band)
         {
@@ -24,9 +23,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
         private UltraGridColumn Column(string band, string column)
         {
             UltraGridBand b = Band(band);
-            LastRawBandName = band;
-            LastRawColumnName = column;
             return b != null && b.Columns.Exists(column) ? b.Columns[column] : null;
+        }
+
+        /// <summary>The column a column action (hide, show, sort) works on, kept as the last one acted on.</summary>
+        private UltraGridColumn ActOn(string band, string column)
+        {
+            UltraGridColumn c = Column(band, column);
+            if (c != null)
+            {
+                LastRawBandName = band;
+                LastRawColumnName = column;
+            }
+            return c;
         }
 
         public string[] GetColumnNames(string logicalBandName)
@@ -46,21 +55,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
 
         public void HideColumn(string logicalBandName, string logicalColumnName)
         {
-            UltraGridColumn column = Column(logicalBandName, logicalColumnName);
+            UltraGridColumn column = ActOn(logicalBandName, logicalColumnName);
             if (column != null)
                 column.Hidden = true;
         }
 
-        /// <summary>Shows a column and moves it after the given column (first when none is given).</summary>
+        /// <summary>Shows a column and moves it after the given column (in place when there is none such).</summary>
         public void ShowColumn(string logicalBandName, string logicalColumnName, string columnNameAfter)
         {
-            UltraGridColumn column = Column(logicalBandName, logicalColumnName);
+            UltraGridColumn column = ActOn(logicalBandName, logicalColumnName);
             if (column == null)
                 return;
             column.Hidden = false;
             ColumnsCollection columns = column.Band.Columns;
-            int after = columnNameAfter == null ? -1 : columns.IndexOf(columnNameAfter);
-            columns.Move(column, after < columns.IndexOf(column) ? after + 1 : after);
+            int after = columns.IndexOf(columnNameAfter);
+            if (after >= 0)
+                columns.Move(column, after < columns.IndexOf(column) ? after + 1 : after);
         }
 
         public bool IsColumnVisible(string logicalBandName, string logicalColumnName)
@@ -71,7 +81,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
 
         public void Sort(string rawBandName, string rawColumnName, bool ascending)
         {
-            UltraGridColumn column = Column(rawBandName, rawColumnName);
+            UltraGridColumn column = ActOn(rawBandName, rawColumnName);
             if (column == null)
                 return;
             List<UltraGridRow> rows = column.Band.Rows;
@@ -142,11 +152,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
         public void AutoFitColumns() { HostLog.Write("Grid.AutoFitColumns"); }
         public void ShowColumnsDialog() { HostLog.Write("Grid.ShowColumnsDialog"); }
         public bool CanExpandAll { get { return DisplayLayout.Bands.Count > 1; } }
-        public void ExpandAll() { Expanded = true; }
-        public void CollapseAll() { Expanded = false; }
+        public void ExpandAll() { HostLog.Write("Grid.ExpandAll"); }
+        public void CollapseAll() { HostLog.Write("Grid.CollapseAll"); }
 
         public bool CanCopy { get { return Selected.Rows.Count > 0; } }
-        public void Copy() { HostLog.Write("Grid.Copy " + Selected.Rows.Count); }
+        public void Copy() { HostLog.Write("Grid.Copy"); }
         public bool CanDelete { get { return false; } }
         public void Delete() { HostLog.Write("Grid.Delete"); }
         public bool CanPaste { get { return false; } }
