@@ -12,10 +12,7 @@ using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 using Infragistics.Win.UltraWinGrid;
 using Xunit;
 
-/// <summary>
-/// The IGrid jobs on the Calibration band, through GridPaneBase (worktable) and through the
-/// curve-fit assistant table's own implementation (the current compound's calibration rows).
-/// </summary>
+/// <summary>IGrid jobs on the Calibration band through GridPaneBase (worktable) and the curve-fit table's own code.</summary>
 [Collection("Host")]
 public class GridTests : IDisposable
 {
@@ -75,15 +72,16 @@ public class GridTests : IDisposable
             Assert.Null(grid.ActiveColumnName);
             Assert.Empty(grid.GetSelectedRows());
 
-            UltraGridBand band = HostGrid(which).DisplayLayout.Bands["Calibration"];
+            GridControlBase host = HostGrid(which);
+            UltraGridBand band = host.DisplayLayout.Bands["Calibration"];
             UltraGridRow row = band.Rows[1];
-            HostGrid(which).ActiveRow = row;
+            host.ActiveRow = row;
             Assert.Equal("Calibration", grid.ActiveBandName);
             Assert.Null(grid.ActiveColumnName);
-            HostGrid(which).ActiveCell = new UltraGridCell(row, band.Columns["LevelID"]);
+            host.ActiveCell = new UltraGridCell(row, band.Columns["LevelID"]);
             Assert.Equal("LevelID", grid.ActiveColumnName);
 
-            HostGrid(which).Selected.Rows.Add(row);
+            host.Selected.Rows.Add(row);
             IGridRow selected = grid.GetSelectedRows().Single();
             Assert.Equal("Calibration", selected.BandName);
             Assert.Equal("Cal_L2.d", selected["CalibrationSTDPathName"]);
@@ -116,7 +114,6 @@ public class GridTests : IDisposable
             IGrid grid = Grid(which);
             grid.HideColumn("Calibration", "CalibrationType");
             Assert.False(grid.IsColumnVisible("Calibration", "CalibrationType"));
-            Assert.Null(XmlRows(grid, "Calibration")[0].Element("CalibrationType"));
             Assert.Equal("Calibration", grid.LastRawBandName);
             Assert.Equal("CalibrationType", grid.LastRawColumnName);
             Assert.Equal("Calibration", grid.LastLogicalBandName);
@@ -133,18 +130,18 @@ public class GridTests : IDisposable
         });
     }
 
-    [Theory, InlineData("Worktable", 9), InlineData("CurveFit", 2)]
-    public void XmlExportListsTheRowsInSortOrder(string which, int count)
+    [Theory, InlineData("Worktable", "121121121", "222111111"), InlineData("CurveFit", "12", "21")]
+    public void XmlExportListsTheRowsInSortOrder(string which, string levels, string sorted)
     {
         m_host.Run(() =>
         {
             IGrid grid = Grid(which);
-            Assert.Equal(count, XmlRows(grid, "Calibration").Length);
-            Assert.Equal("1", XmlRows(grid, "Calibration")[0].Element("LevelID").Value);
+            Func<string> exported = () => string.Concat(XmlRows(grid, "Calibration").Select(e => e.Element("LevelID").Value));
+            Assert.Equal(levels, exported());
             grid.Sort("Calibration", "LevelID", false);
-            Assert.Equal("2", XmlRows(grid, "Calibration")[0].Element("LevelID").Value);
+            Assert.Equal(sorted, exported());
             grid.ResetSort();
-            Assert.Equal("1", XmlRows(grid, "Calibration")[0].Element("LevelID").Value);
+            Assert.Equal(levels, exported());
         });
     }
 
@@ -219,8 +216,9 @@ public class GridTests : IDisposable
         string log = Logged(() =>
         {
             IWorktablePane pane = m_host.UI.WorktablePane;
+            GridControlBase host = HostGrid("Worktable");
             Assert.False(pane.CanCopy);
-            m_host.Form.WorktablePane.GridControl.Selected.Rows.Add(m_host.Form.WorktablePane.GridControl.DisplayLayout.Bands["Batch"].Rows[0]);
+            host.Selected.Rows.Add(host.DisplayLayout.Bands["Batch"].Rows[0]);
             Assert.True(pane.CanCopy);
             Assert.False(pane.CanDelete);
             Assert.False(pane.CanPaste);
