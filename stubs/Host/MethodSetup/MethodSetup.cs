@@ -81,7 +81,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodSetup
         public void FillDown()
         {
             foreach (UltraGridRow row in FillDownRows())
-                row.ListObject[m_grid.ActiveCell.Column.Key] = m_grid.ActiveCell.Value;
+                row.ListObject[m_grid.ActiveCell.Column.Key] = m_grid.ActiveCell.Row.GetCellValue(m_grid.ActiveCell.Column);
         }
 
         /// <summary>Activates the given column's cell in the row of the edit-method state's current object.</summary>
