@@ -1,9 +1,10 @@
 // Stand-in for the host application's plot panes (AnalysisForm): the base of the plot panes and the
-// chromatogram/spectrum pane. Display settings are plain state; actions on the host's screen are
-// logged.
+// chromatogram/spectrum pane. Display settings are plain state, which StoreSettings copies into the
+// pane's configuration; actions on the host's screen are logged.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Configuration;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Controls2;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid;
 using Agilent.MassSpectrometry.GUI.Plot;
@@ -69,5 +70,26 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         public void ShowPeakLabelsDialog() { HostLog.Write("ChromSpec.ShowPeakLabelsDialog"); }
         public void ShowIntegrationSetupDialog() { HostLog.Write("ChromSpec.ShowIntegrationSetupDialog"); }
         public void RestoreIntegrationSetup() { HostLog.Write("ChromSpec.RestoreIntegrationSetup"); }
+
+        public override void StoreSettings()
+        {
+            IDictionary<string, object> settings = ChromSpecConfiguration.Settings;
+            settings["AutoScale"] = AutoScale;
+            settings["ChromatogramXUnit"] = ChromatogramXUnit;
+            settings["FillPeaks"] = FillPeaks;
+            settings["FitToPeak"] = FitToPeak;
+            settings["FitToLowestLevel"] = FitToLowestLevel;
+            settings["FitToHighestLevel"] = FitToHighestLevel;
+            settings["NormalizeQualifiers"] = NormalizeQualifiers;
+            settings["ShowBaselineCalculationPoints"] = ShowBaselineCalculationPoints;
+            settings["ShowBaselines"] = ShowBaselines;
+            settings["ShowChromatogram"] = ShowChromatogram;
+            settings["ShowDeconvolutedComponents"] = ShowDeconvolutedComponents;
+            settings["ShowIstd"] = ShowIstd;
+            settings["ShowQualifierAnnotations"] = ShowQualifierAnnotations;
+            settings["ShowQualifiers"] = ShowQualifiers;
+            settings["ShowSpectrum"] = ShowSpectrum;
+            settings["ShowUncertaintyBand"] = ShowUncertaintyBand;
+        }
     }
 }
