@@ -63,8 +63,9 @@ public class AddInNAME : IAddIn
     private class LightCompliance : HostCompliance.IComplianceLight
     {
         public readonly List<string> Calls = new List<string>();
+        public bool Answer;
         public string User { get { return "ana"; } }
-        public bool PreCommand(IWin32Window parent, string commandName, string action) { Calls.Add(commandName + ": " + action); return false; }
+        public bool PreCommand(IWin32Window parent, string commandName, string action) { Calls.Add(commandName + ": " + action); return Answer; }
     }
 
     private sealed class FullCompliance : LightCompliance, HostCompliance.ICompliance
@@ -154,7 +155,7 @@ public class AddInNAME : IAddIn
     [Fact]
     public void ExecuteCommandRunsTheScriptsCommandAfterThePreCommand()
     {
-        FullCompliance fake = new FullCompliance();
+        FullCompliance fake = new FullCompliance { Answer = true };
         WithCompliance(fake, () =>
         {
             Assert.Equal("ab2", m_host.UI.ExecuteCommand(null, typeof(NamedCommand), "ab", 2));
