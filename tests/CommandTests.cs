@@ -118,7 +118,10 @@ public class AddInNAME : IAddIn
                 m_host.Script.PreCommandSetReason("r");
                 Assert.False(m_host.UI.IsAuditTrailing);
                 Assert.Null(ShownByAuditTrailView());
-                Assert.Equal(light == null, m_host.UI.PerformCompliancePreCommand(null, "Sign", "a"));
+                if (light == null)
+                    Assert.True(m_host.UI.PerformCompliancePreCommand(null, "Sign", "a"));
+                else
+                    Assert.Throws<UnauthorizedAccessException>(() => m_host.UI.PerformCompliancePreCommand(null, "Sign", "a"));
             });
         }
     }
@@ -147,7 +150,7 @@ public class AddInNAME : IAddIn
             m_host.Script.PreCommandValidateUser("bob", "p2");
             Assert.True(m_host.UI.IsAuditTrailing);
             Assert.IsType<HostCompliance.AuditTrailDialog>(ShownByAuditTrailView());
-            Assert.False(m_host.UI.PerformCompliancePreCommand(null, "Sign", "a"));
+            Assert.Throws<UnauthorizedAccessException>(() => m_host.UI.PerformCompliancePreCommand(null, "Sign", "a"));
             Assert.Equal(new[] { "ana/p1", "secure", "bob/p2", "Sign: a" }, fake.Calls);
         });
     }
@@ -159,7 +162,9 @@ public class AddInNAME : IAddIn
         WithCompliance(fake, () =>
         {
             Assert.Equal("ab2", m_host.UI.ExecuteCommand(null, typeof(NamedCommand), "ab", 2));
-            Assert.Equal(new[] { "Named: Named ab" }, fake.Calls);
+            fake.Answer = false;
+            Assert.Throws<UnauthorizedAccessException>(() => m_host.UI.ExecuteCommand(null, typeof(NamedCommand), "cd", 3));
+            Assert.Equal(new[] { "Named: Named ab", "Named: Named cd" }, fake.Calls);
         });
     }
 

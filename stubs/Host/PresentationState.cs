@@ -96,14 +96,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
 
         /// <summary>
         /// Without a compliance service there is nothing to check before a command, so the command
-        /// may run; with one, the service decides.
+        /// may run; with one, the service decides, and a refusal throws so that no command runs.
         /// </summary>
         public bool PerformCompliancePreCommand(IWin32Window parent, string commandName, string action)
         {
             IComplianceLight compliance = Context.ComplianceLight;
             if (compliance == null)
                 return true;
-            return compliance.PreCommand(parent, commandName, action);
+            if (!compliance.PreCommand(parent, commandName, action))
+                throw new UnauthorizedAccessException("The compliance service refused " + commandName + ".");
+            return true;
         }
 
         public DialogResult ShowMessageBox(string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)

@@ -23,7 +23,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         }
 
         public PlotControl PlotControl { get { return m_plotControl; } }
-        public new bool AutoScale { get; set; }
+        public bool AutoScale { get; set; }
         public bool CanAutoScale { get { return true; } }
         public void AutoScaleX() { HostLog.Write(GetType().Name + ".AutoScaleX"); }
         public void AutoScaleY() { HostLog.Write(GetType().Name + ".AutoScaleY"); }
