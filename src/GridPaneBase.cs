@@ -189,7 +189,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
             if (string.Compare(ci.Name, "ja-jp", StringComparison.OrdinalIgnoreCase) == 0)
                 return Encoding.GetEncoding("shift_jis");
             else if (string.Compare(ci.Name, "zh-cn", StringComparison.OrdinalIgnoreCase) == 0)
-                return Encoding.GetEncoding("big5");
+                return Encoding.GetEncoding("gb2312");
             else
                 return Encoding.Default;
         }

@@ -312,7 +312,7 @@ public class GridTests : IDisposable
     [Fact]
     public void CommaExportIsEncodedByCulture()
     {
-        const string name = "\u8a66\u6599";
+        string name = "\u8a66\u6599";
         Encoding shiftJis = Encoding.GetEncoding("shift_jis");
         Func<string, string, Encoding, bool> export = (culture, delimiter, encoding) => m_host.Run(() =>
         {
@@ -333,5 +333,8 @@ public class GridTests : IDisposable
         Assert.True(export("ja-JP", ",", shiftJis));
         Assert.True(export("ja-JP", "\t", Encoding.Default));
         Assert.True(export("ja", ",", Encoding.Default));
+        name = "\u836f";
+        m_host.Run(() => m_host.Form.PresentationState.Context.BatchDataSet.Batch.Rows[0]["SampleName"] = name);
+        Assert.True(export("zh-CN", ",", Encoding.GetEncoding("gb2312")));
     }
 }
