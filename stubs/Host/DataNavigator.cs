@@ -37,8 +37,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
 
         private QuantitationDataSet Data { get { return PresentationState.Context.BatchDataSet; } }
 
+        /// <summary>The samples of the open batch, in batch order.</summary>
+        internal IEnumerable<QuantitationDataSet.BatchRow> Samples
+        {
+            get
+            {
+                short batchId = BatchId;
+                return Data.Batch.Rows.Cast<QuantitationDataSet.BatchRow>().Where(r => r.BatchID == batchId);
+            }
+        }
+
         /// <summary>The target compound rows of the open batch.</summary>
-        private IEnumerable<QuantitationDataSet.TargetCompoundRow> Compounds
+        internal IEnumerable<QuantitationDataSet.TargetCompoundRow> Compounds
         {
             get
             {
@@ -92,8 +102,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
         /// <summary>Puts the navigator on the first sample of the batch and its first compound.</summary>
         private void NavigateFirst()
         {
-            short batchId = BatchId;
-            QuantitationDataSet.BatchRow sample = Data.Batch.Rows.Cast<QuantitationDataSet.BatchRow>().FirstOrDefault(r => r.BatchID == batchId);
+            QuantitationDataSet.BatchRow sample = Samples.FirstOrDefault();
             m_compoundKey = null;
             SampleId = sample == null ? (short)-1 : sample.SampleID;
             CompoundId = -1;
@@ -129,20 +138,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
                 if (seen.Add(new CompoundKey(row)) && Passes(row))
                     firsts.Add(row);
             }
-            IEnumerable<QuantitationDataSet.TargetCompoundRow> sorted;
-            switch (CompoundKeySortType)
+            return Sort(firsts, CompoundKeySortType).Select(r => new CompoundKey(r)).ToArray();
+        }
+
+        /// <summary>Orders compound rows by name, by retention time (rows without one last) or by compound id.</summary>
+        internal static IEnumerable<QuantitationDataSet.TargetCompoundRow> Sort(
+            IEnumerable<QuantitationDataSet.TargetCompoundRow> rows, CompoundKeySortType sortType)
+        {
+            switch (sortType)
             {
                 case CompoundKeySortType.CompoundName:
-                    sorted = firsts.OrderBy(r => new CompoundKey(r));
-                    break;
+                    return rows.OrderBy(r => new CompoundKey(r));
                 case CompoundKeySortType.RetentionTime:
-                    sorted = firsts.OrderBy(r => r.IsRetentionTimeNull() ? double.MaxValue : r.RetentionTime);
-                    break;
+                    return rows.OrderBy(r => r.IsRetentionTimeNull() ? double.MaxValue : r.RetentionTime);
                 default:
-                    sorted = firsts.OrderBy(r => r.CompoundID);
-                    break;
+                    return rows.OrderBy(r => r.CompoundID);
             }
-            return sorted.Select(r => new CompoundKey(r)).ToArray();
         }
 
         private bool Passes(QuantitationDataSet.TargetCompoundRow row)

@@ -43,17 +43,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         public bool LockSampleColumns { get; set; }
         public bool SingleCompoundMode { get; set; }
 
-        /// <summary>The samples of the open batch, in batch order.</summary>
-        private List<QuantitationDataSet.BatchRow> Samples
-        {
-            get
-            {
-                short batchId = m_navigator.BatchId;
-                return m_navigator.PresentationState.Context.BatchDataSet.Batch.Rows.Cast<QuantitationDataSet.BatchRow>()
-                    .Where(r => r.BatchID == batchId).ToList();
-            }
-        }
-
         public bool DisplayAllSampleTypes { get { return m_types.DisplayAll; } set { m_types.DisplayAll = value; } }
         public bool DisplayAllSampleGroups { get { return m_groups.DisplayAll; } set { m_groups.DisplayAll = value; } }
         public bool GetDisplaySampleType(string type) { return m_types.Get(type); }
@@ -67,7 +56,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         /// <summary>The nearest sample in the given direction from the current one that the settings let through, or null.</summary>
         private QuantitationDataSet.BatchRow Step(int step)
         {
-            List<QuantitationDataSet.BatchRow> samples = Samples;
+            List<QuantitationDataSet.BatchRow> samples = m_navigator.Samples.ToList();
             short current = m_navigator.SampleId;
             for (int i = samples.FindIndex(r => r.SampleID == current) + step; i >= 0 && i < samples.Count; i += step)
             {
@@ -125,7 +114,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
             /// <summary>The distinct values of the column in the open batch.</summary>
             private IEnumerable<string> Values
             {
-                get { return m_owner.Samples.Where(r => !r.IsNull(m_column)).Select(r => (string)r[m_column]).Distinct(); }
+                get { return m_owner.m_navigator.Samples.Where(r => !r.IsNull(m_column)).Select(r => (string)r[m_column]).Distinct(); }
             }
 
             /// <summary>True while no value of the batch is hidden; false hides them all.</summary>

@@ -70,12 +70,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.CompoundsAtAGlance
         internal void LoadItems()
         {
             m_items.Clear();
-            QuantitationDataSet data = Navigator.PresentationState.Context.BatchDataSet;
-            short batchId = Navigator.BatchId;
             if (ReviewMode == ReviewModeType.Sample)
             {
-                IEnumerable<QuantitationDataSet.BatchRow> samples = data.Batch.Rows.Cast<QuantitationDataSet.BatchRow>()
-                    .Where(r => r.BatchID == batchId && (SampleFilter == SampleFilterType.All
+                IEnumerable<QuantitationDataSet.BatchRow> samples = Navigator.Samples
+                    .Where(r => (SampleFilter == SampleFilterType.All
                         || !r.IsSampleTypeNull() && r.SampleType == SampleFilter.ToString()))
                     .OrderBy(r => SampleOrder == SampleOrderType.SampleName ? r["SampleName"] as string
                         : SampleOrder == SampleOrderType.SampleType ? r["SampleType"] as string : null, StringComparer.Ordinal)
@@ -85,19 +83,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.CompoundsAtAGlance
             }
             else
             {
-                List<QuantitationDataSet.TargetCompoundRow> rows = data.TargetCompound.Rows
-                    .Cast<QuantitationDataSet.TargetCompoundRow>().Where(r => r.BatchID == batchId).ToList();
+                List<QuantitationDataSet.TargetCompoundRow> rows = Navigator.Compounds.ToList();
                 IEnumerable<QuantitationDataSet.TargetCompoundRow> firsts = Navigator.GetFilteredCompoundKeys()
                     .Select(k => rows.First(r => k.Equals(new CompoundKey(r))))
                     .Where(r => CompoundFilter == TargetFilterType.All
                         || (!r.IsISTDFlagNull() && r.ISTDFlag) == (CompoundFilter == TargetFilterType.ISTDs));
-                if (CompoundOrder == CompoundKeySortType.CompoundName)
-                    firsts = firsts.OrderBy(r => new CompoundKey(r));
-                else if (CompoundOrder == CompoundKeySortType.RetentionTime)
-                    firsts = firsts.OrderBy(r => r.IsRetentionTimeNull() ? double.MaxValue : r.RetentionTime);
-                else
-                    firsts = firsts.OrderBy(r => r.CompoundID);
-                foreach (QuantitationDataSet.TargetCompoundRow row in firsts)
+                foreach (QuantitationDataSet.TargetCompoundRow row in DataNavigator.Sort(firsts, CompoundOrder))
                 {
                     CompoundKey key = new CompoundKey(row);
                     m_items.Add(new ReviewItem(key.ToString(), key, 0));
