@@ -1,5 +1,4 @@
 using System;
-using System.Drawing.Printing;
 using System.IO;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis.ApplicationCommand;
@@ -205,18 +204,15 @@ public class CompoundsAtAGlanceTests
                 cag.ShowHelpContents();
                 cag.ShowHelpIndex();
                 cag.ShowHelpSearch();
-                foreach (Action print in new Action[] { cag.Print, cag.PrintPreview, cag.PageSetup })
-                {
-                    // Without an installed printer the orientation cannot be read back afterwards.
-                    try { print(); }
-                    catch (InvalidPrinterException) { }
-                }
+                cag.Print();
+                cag.PrintPreview();
+                cag.PageSetup();
             });
-            Assert.Equal("Cag.CopySelectedPane Cag.CopyPage Cag.AutoScale Cag.AutoScaleAllPanes Cag.FitToPeak "
-                + "Cag.FitToCalibrationLevel highest Cag.ManualIntegrate Cag.ZeroPeakSelectedPanes Cag.Help.Contents "
-                + "Cag.Help.Index Cag.Help.Search Print CompoundsAtAGlance PrintPreview CompoundsAtAGlance "
-                + "PageSetup CompoundsAtAGlance",
-                string.Join(" ", log.Replace("[host] ", "").Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries)));
+            Assert.Equal("Cag.CopySelectedPane|Cag.CopyPage|Cag.AutoScale|Cag.AutoScaleAllPanes|Cag.FitToPeak|"
+                + "Cag.FitToCalibrationLevel highest|Cag.ManualIntegrate|Cag.ZeroPeakSelectedPanes|Cag.Help.Contents|"
+                + "Cag.Help.Index|Cag.Help.Search|Print (with dialog) CompoundsAtAGlance: 1 page(s), portrait|"
+                + "PrintPreview CompoundsAtAGlance: 1 page(s), portrait|PageSetup CompoundsAtAGlance portrait",
+                string.Join("|", log.Replace("[host] ", "").Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries)));
         });
     }
 

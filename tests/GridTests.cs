@@ -199,7 +199,7 @@ public class GridTests : IDisposable
     [Theory, InlineData("Worktable", true), InlineData("CurveFit", false)]
     public void ScreenActionsGoToTheHost(string which, bool canExpand)
     {
-        string log = Logged(() =>
+        string log = m_host.Logged(() =>
         {
             IGrid grid = Grid(which);
             Assert.Equal(canExpand, grid.CanExpandAll);
@@ -213,7 +213,7 @@ public class GridTests : IDisposable
     [Fact]
     public void WorktablePaneClipboardAndPrintMembers()
     {
-        string log = Logged(() =>
+        string log = m_host.Logged(() =>
         {
             IWorktablePane pane = m_host.UI.WorktablePane;
             GridControlBase host = HostGrid("Worktable");
@@ -231,19 +231,6 @@ public class GridTests : IDisposable
             pane.PrintPreview();
         });
         Assert.Equal("[host] Grid.Copy|[host] Grid.Delete|[host] Grid.Paste|[host] Grid.PageSetup|[host] Grid.Print|[host] Grid.PrintPreview", log);
-    }
-
-    private string Logged(Action action)
-    {
-        return m_host.Run(() =>
-        {
-            TextWriter console = Console.Out;
-            StringWriter log = new StringWriter();
-            Console.SetOut(log);
-            try { action(); }
-            finally { Console.SetOut(console); }
-            return log.ToString().Trim().Replace(Environment.NewLine, "|");
-        });
     }
 
     [Fact]

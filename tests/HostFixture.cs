@@ -71,6 +71,20 @@ public sealed class HostFixture : IDisposable
         Run(() => { action(); return 0; });
     }
 
+    /// <summary>The host's log lines written while the action runs on the UI thread, joined by '|'.</summary>
+    public string Logged(Action action)
+    {
+        return Run(() =>
+        {
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try { action(); }
+            finally { Console.SetOut(console); }
+            return log.ToString().Trim().Replace(Environment.NewLine, "|");
+        });
+    }
+
     /// <summary>Opens the example batch through the command, as a user's script does.</summary>
     public void OpenExampleBatch()
     {
@@ -86,7 +100,9 @@ public sealed class HostFixture : IDisposable
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate
             {
-                Form shown = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !before.Contains(f));
+                // A progress dialog closes itself when its work ends.
+                Form shown = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !before.Contains(f)
+                    && !(f is Agilent.MassSpectrometry.DataAnalysis.Quantitative.Dialogs2.ProgressDialog));
                 if (shown != null)
                 {
                     timer.Stop();

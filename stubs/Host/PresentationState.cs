@@ -62,16 +62,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
         public event EventHandler BatchFileOpened;
         public event EventHandler MethodEditingStarting;
         public event EventHandler MethodEditingEnding;
-#pragma warning disable 67
         public event EventHandler<AnalysisEventArgs> DeconvolutionStart;
         public event EventHandler<AnalysisEventArgs> DeconvolutionStep;
         public event EventHandler<AnalysisEventArgs> DeconvolutionEnd;
-#pragma warning restore 67
 
         internal void RaiseBatchFileClosing() { if (BatchFileClosing != null) BatchFileClosing(this, EventArgs.Empty); }
         internal void RaiseBatchFileOpening() { if (BatchFileOpening != null) BatchFileOpening(this, EventArgs.Empty); }
         internal void RaiseBatchFileOpened() { if (BatchFileOpened != null) BatchFileOpened(this, EventArgs.Empty); }
         internal void RaiseMethodEditingStarting() { if (MethodEditingStarting != null) MethodEditingStarting(this, EventArgs.Empty); }
+        internal void RaiseDeconvolutionStart(AnalysisEventArgs e) { if (DeconvolutionStart != null) DeconvolutionStart(this, e); }
+        internal void RaiseDeconvolutionStep(AnalysisEventArgs e) { if (DeconvolutionStep != null) DeconvolutionStep(this, e); }
+        internal void RaiseDeconvolutionEnd(AnalysisEventArgs e) { if (DeconvolutionEnd != null) DeconvolutionEnd(this, e); }
         internal void RaiseMethodEditingEnding() { if (MethodEditingEnding != null) MethodEditingEnding(this, EventArgs.Empty); }
 
         public object ExecuteCommand(AppCommandBase cmd)

@@ -29,12 +29,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
 
             WorktablePane = new Worktable(DataNavigator);
             CalCurvePane = new CalCurve(DataNavigator);
-            ChromSpecPane = new ChromSpec();
+            ChromSpecPane = new ChromSpec(DataNavigator);
             MethodTablePane = new QuantMethodCtrl(PresentationState);
             MethodTasksPane = new MethodTasksControl();
             MethodErrorListPane = new MethodErrorListCtrl();
-            SampleDataPane = new SampleDataControl();
-            MetricsPlotPane = new MetricsPlotControl();
+            SampleDataPane = new SampleDataControl(DataNavigator);
+            MetricsPlotPane = new MetricsPlotControl(WorktablePane.GridControl);
 
             m_layout.Dock = DockStyle.Fill;
             m_layout.ColumnCount = 2;

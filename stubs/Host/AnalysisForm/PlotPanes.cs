@@ -18,6 +18,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         protected PlotPaneBase()
         {
             m_plotControl.Dock = DockStyle.Fill;
+            m_plotControl.Name = GetType().Name;
+            m_plotControl.SetLayout(1, GetType().Name);
             Controls.Add(m_plotControl);
             AutoScale = true;
         }
@@ -32,22 +34,32 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         public void PageSetup() { HostLog.Write(GetType().Name + ".PageSetup"); }
         public void PrintPreview() { HostLog.Write(GetType().Name + ".PrintPreview"); }
         public void Print(bool displayDialog) { HostLog.Write(GetType().Name + ".Print"); }
-        public IPropertyPage[] CreatePropertyPages() { return new IPropertyPage[0]; }
+        /// <summary>One page of the pane's display settings; applying it stores them.</summary>
+        public IPropertyPage[] CreatePropertyPages() { return new IPropertyPage[] { new DisplayPropertyPage("Display", this, StoreSettings) }; }
         /// <summary>Writes the pane's display settings into its configuration section.</summary>
         public virtual void StoreSettings() { }
     }
 
     public partial class ChromSpec : PlotPaneBase
     {
+        private readonly DataNavigator m_navigator;
+
+        public ChromSpec(DataNavigator navigator)
+        {
+            m_navigator = navigator;
+        }
+
+        /// <summary>The integration actions work on the current compound's chromatogram, so they need one.</summary>
+        private bool HasCompound { get { return m_navigator.IsCompoundValid; } }
         public DataUnit ChromatogramXUnit { get; set; }
-        public bool CanClearManualIntegration { get { return false; } }
+        public bool CanClearManualIntegration { get { return HasCompound; } }
         public bool CanFitToPeak { get { return true; } }
-        public bool CanManualIntegrate { get { return false; } }
-        public bool CanZeroPeak { get { return false; } }
+        public bool CanManualIntegrate { get { return HasCompound; } }
+        public bool CanZeroPeak { get { return HasCompound; } }
         public bool CanFitToCalibrationLevel { get { return true; } }
-        public bool CanShowDeconvolutedComponents { get { return false; } }
-        public bool CanShowIntegrationSetupDialog { get { return false; } }
-        public bool CanRestoreIntegrationSetup { get { return false; } }
+        public bool CanShowDeconvolutedComponents { get { return HasCompound; } }
+        public bool CanShowIntegrationSetupDialog { get { return HasCompound; } }
+        public bool CanRestoreIntegrationSetup { get { return HasCompound; } }
         public bool ManualIntegrationMode { get; private set; }
         public bool FillPeaks { get; set; }
         public bool FitToPeak { get; set; }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Drawing;
 using System.Drawing.Imaging;
 using System.Globalization;
 
@@ -37,19 +38,47 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Configuration
 
         public static int GetUserValue(string section, string prefix, string name, int defaultValue)
         {
-            KeyValueConfigurationElement element = Read("userValues")[section + "/" + prefix + "/" + name];
-            return element == null ? defaultValue : int.Parse(element.Value, CultureInfo.InvariantCulture);
+            string value = GetValue(section + "/" + prefix + "/" + name);
+            return value == null ? defaultValue : int.Parse(value, CultureInfo.InvariantCulture);
         }
 
         public static void SetUserValue(string section, string prefix, string name, int value)
         {
-            string key = section + "/" + prefix + "/" + name;
+            SetValue(section + "/" + prefix + "/" + name, value.ToString(CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>A value kept in the user's configuration file, or null where none is kept.</summary>
+        internal static string GetValue(string key)
+        {
+            KeyValueConfigurationElement element = Read("userValues")[key];
+            return element == null ? null : element.Value;
+        }
+
+        internal static void SetValue(string key, string value)
+        {
             Change("userValues", settings =>
             {
                 settings.Remove(key);
-                settings.Add(key, value.ToString(CultureInfo.InvariantCulture));
+                if (value != null)
+                    settings.Add(key, value);
             });
         }
+
+        internal static bool GetBool(string key, bool defaultValue)
+        {
+            string value = GetValue(key);
+            return value == null ? defaultValue : bool.Parse(value);
+        }
+
+        internal static void SetBool(string key, bool value) { SetValue(key, value.ToString(CultureInfo.InvariantCulture)); }
+
+        private static float GetFloat(string key, float defaultValue)
+        {
+            string value = GetValue(key);
+            return value == null ? defaultValue : float.Parse(value, CultureInfo.InvariantCulture);
+        }
+
+        private static void SetFloat(string key, float value) { SetValue(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 
         /// <summary>Values are written to the user's configuration file as they change.</summary>
         public static void Save() { }
@@ -80,20 +109,39 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Configuration
             configuration.Save(ConfigurationSaveMode.Full);
         }
 
-        public static bool ExportGraphicsAllPanes { get; set; }
-        public static bool ExportGraphicsFitToPage { get; set; }
-        public static float ExportGraphicsScale { get; set; }
-        public static float ExportGraphicsPageWidth { get; set; }
-        public static float ExportGraphicsPageHeight { get; set; }
-        public static ImageFormat ExportGraphicsImageFormat { get; set; }
+        /// <summary>The export-graphics settings; until first saved, a 1:1 bitmap of all panes, with a 5 x 5 inch page.</summary>
+        public static bool ExportGraphicsAllPanes { get { return GetBool("ExportGraphics/AllPanes", true); } set { SetBool("ExportGraphics/AllPanes", value); } }
+        public static bool ExportGraphicsFitToPage { get { return GetBool("ExportGraphics/FitToPage", false); } set { SetBool("ExportGraphics/FitToPage", value); } }
+        public static float ExportGraphicsScale { get { return GetFloat("ExportGraphics/Scale", 1f); } set { SetFloat("ExportGraphics/Scale", value); } }
+        public static float ExportGraphicsPageWidth { get { return GetFloat("ExportGraphics/PageWidth", 5f); } set { SetFloat("ExportGraphics/PageWidth", value); } }
+        public static float ExportGraphicsPageHeight { get { return GetFloat("ExportGraphics/PageHeight", 5f); } set { SetFloat("ExportGraphics/PageHeight", value); } }
+
+        public static ImageFormat ExportGraphicsImageFormat
+        {
+            get
+            {
+                string value = GetValue("ExportGraphics/ImageFormat");
+                return value == null ? ImageFormat.Bmp : (ImageFormat)new ImageFormatConverter().ConvertFromInvariantString(value);
+            }
+            set { SetValue("ExportGraphics/ImageFormat", new ImageFormatConverter().ConvertToInvariantString(value)); }
+        }
+    }
+
+    /// <summary>The print settings of a pane, kept in the user's configuration file under the pane's name.</summary>
+    internal static class PrintSettings
+    {
+        internal static string GetPageSettings(string pane) { return UIConfiguration.GetValue(pane + "/PrintPageSettings"); }
+        internal static void SetPageSettings(string pane, string value) { UIConfiguration.SetValue(pane + "/PrintPageSettings", value); }
+        internal static bool GetLandscape(string pane) { return UIConfiguration.GetBool(pane + "/PrintLandscape", false); }
+        internal static void SetLandscape(string pane, bool value) { UIConfiguration.SetBool(pane + "/PrintLandscape", value); }
     }
 
     public static class ChromSpecConfiguration
     {
         private static readonly Dictionary<string, object> s_settings = new Dictionary<string, object>();
 
-        public static string PrintPageSettings { get; set; }
-        public static bool PrintLandscape { get; set; }
+        public static string PrintPageSettings { get { return PrintSettings.GetPageSettings("ChromSpec"); } set { PrintSettings.SetPageSettings("ChromSpec", value); } }
+        public static bool PrintLandscape { get { return PrintSettings.GetLandscape("ChromSpec"); } set { PrintSettings.SetLandscape("ChromSpec", value); } }
         /// <summary>The pane's display settings, as its StoreSettings last wrote them.</summary>
         public static IDictionary<string, object> Settings { get { return s_settings; } }
         /// <summary>Writes the settings into the configuration as its section "chromSpec".</summary>
@@ -125,20 +173,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Configuration
 
     public static class MetricsPlotConfiguration
     {
-        public static string PrintPageSettings { get; set; }
-        public static bool PrintLandscape { get; set; }
+        public static string PrintPageSettings { get { return PrintSettings.GetPageSettings("MetricsPlot"); } set { PrintSettings.SetPageSettings("MetricsPlot", value); } }
+        public static bool PrintLandscape { get { return PrintSettings.GetLandscape("MetricsPlot"); } set { PrintSettings.SetLandscape("MetricsPlot", value); } }
     }
 
     public static class SampleDataConfiguration
     {
-        public static string PrintPageSettings { get; set; }
-        public static bool PrintLandscape { get; set; }
+        public static string PrintPageSettings { get { return PrintSettings.GetPageSettings("SampleData"); } set { PrintSettings.SetPageSettings("SampleData", value); } }
+        public static bool PrintLandscape { get { return PrintSettings.GetLandscape("SampleData"); } set { PrintSettings.SetLandscape("SampleData", value); } }
     }
 
     public static class CompoundAtAGlanceConfiguration
     {
-        public static string PrintPageSettings { get; set; }
-        public static bool PrintLandscape { get; set; }
+        public static string PrintPageSettings { get { return PrintSettings.GetPageSettings("CompoundAtAGlance"); } set { PrintSettings.SetPageSettings("CompoundAtAGlance", value); } }
+        public static bool PrintLandscape { get { return PrintSettings.GetLandscape("CompoundAtAGlance"); } set { PrintSettings.SetLandscape("CompoundAtAGlance", value); } }
     }
 
     public static class WorktableConfiguration

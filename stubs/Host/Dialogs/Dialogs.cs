@@ -45,12 +45,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Dialogs
         public void Dispose() { }
     }
 
+    /// <summary>A plain dialog over the export parameters: a property grid with OK and Cancel.</summary>
     public static class ExportPlotDialog
     {
         public static bool ShowDialog(PlotControl control, IExportPlotParameters parameters)
         {
-            HostLog.Write("ExportPlotDialog " + control.Name);
-            return false;
+            using (Form dialog = new Form { Text = "Export Graphics", Size = new Size(400, 350) })
+            {
+                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+                dialog.Controls.Add(new PropertyGrid { SelectedObject = parameters, Dock = DockStyle.Fill });
+                dialog.Controls.Add(cancel);
+                dialog.Controls.Add(ok);
+                dialog.AcceptButton = ok;
+                dialog.CancelButton = cancel;
+                return dialog.ShowDialog(control) == DialogResult.OK;
+            }
         }
     }
 

@@ -10,7 +10,7 @@ using Infragistics.Win.UltraWinGrid;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
 {
-    public class GridControlBase : UltraGrid
+    public class GridControlBase : UltraGrid, IPlottableGrid
     {
         public string LastRawBandName { get; private set; }
         public string LastRawColumnName { get; private set; }
@@ -165,6 +165,28 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
         public void PageSetup() { HostLog.Write("Grid.PageSetup"); }
         public void Print(bool displayDialog) { HostLog.Write("Grid.Print"); }
         public void DisplayPrintPreview() { HostLog.Write("Grid.PrintPreview"); }
+
+        /// <summary>The grid column ("Band.Column") of a column name, given alone or with its band, or null.</summary>
+        public string GetPlottableColumn(string column)
+        {
+            int dot = column.IndexOf('.');
+            IEnumerable<UltraGridBand> bands = DisplayLayout.Bands;
+            if (dot >= 0)
+                bands = bands.Where(b => b.Key == column.Substring(0, dot));
+            UltraGridBand band = bands.FirstOrDefault(b => b.Columns.Exists(column.Substring(dot + 1)));
+            return band == null ? null : band.Key + "." + column.Substring(dot + 1);
+        }
+
+        /// <summary>A column of numbers can be plotted.</summary>
+        public bool IsPlottableColumn(string plottableColumn)
+        {
+            if (plottableColumn == null)
+                return false;
+            int dot = plottableColumn.IndexOf('.');
+            UltraGridBand band = dot < 0 ? null : Band(plottableColumn.Substring(0, dot));
+            DataColumn column = band == null ? null : band.Table.Columns[plottableColumn.Substring(dot + 1)];
+            return column != null && Type.GetTypeCode(column.DataType) >= TypeCode.SByte && Type.GetTypeCode(column.DataType) <= TypeCode.Decimal;
+        }
     }
 
     /// <summary>A grid whose columns can be plotted.</summary>

@@ -27,19 +27,26 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.MetricsPlot
     {
         private readonly PlotData m_data = new PlotData();
 
+        public PlotControl(IPlottableGrid plottableGrid)
+        {
+            PlottableGrid = plottableGrid;
+        }
+
         /// <summary>The data of the active (first) pane.</summary>
         public PlotData GetActivePaneData() { return Panes.Count == 0 ? null : m_data; }
 
-        /// <summary>The grid whose columns are plotted; none is attached here.</summary>
-        public IPlottableGrid PlottableGrid { get { return null; } }
+        /// <summary>The grid whose columns are plotted: the worktable's.</summary>
+        public IPlottableGrid PlottableGrid { get; private set; }
     }
 
     public class MetricsPlotControl : UserControl
     {
-        private readonly PlotControl m_plotControl = new PlotControl();
+        private readonly PlotControl m_plotControl;
 
-        public MetricsPlotControl()
+        public MetricsPlotControl(IPlottableGrid plottableGrid)
         {
+            m_plotControl = new PlotControl(plottableGrid) { Name = "MetricsPlot" };
+            m_plotControl.SetLayout(1, "MetricsPlot");
             m_plotControl.Dock = DockStyle.Fill;
             Controls.Add(m_plotControl);
         }

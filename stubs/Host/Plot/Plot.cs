@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Controls2;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -72,20 +73,44 @@ namespace Agilent.MassSpectrometry.GUI.Plot
         public PlotControl()
         {
             Size = new Size(400, 300);
-            SetLayout(1, 1);
+            SetLayout(1, "Plot");
         }
 
         public PaneCollection Panes { get { return m_panes; } }
 
-        /// <summary>Lays the plot out as rows x columns panes of equal size.</summary>
-        public void SetLayout(int rows, int columns)
+        /// <summary>Lays the plot out in the given columns, one pane for each title, the first one selected.</summary>
+        public void SetLayout(int columns, params string[] titles)
         {
             m_panes.Clear();
-            m_panes.RowCount = rows;
-            m_panes.ColumnCount = columns;
-            for (int i = 0; i < rows * columns; i++)
-                m_panes.Add(new Pane(Name + " " + (i + 1)));
+            m_panes.ColumnCount = titles.Length == 0 ? 0 : columns;
+            m_panes.RowCount = titles.Length == 0 ? 0 : (titles.Length + columns - 1) / columns;
+            foreach (string title in titles)
+                m_panes.Add(new Pane(title));
+            if (m_panes.Count > 0)
+                m_panes[0].Selected = true;
             OnResize(EventArgs.Empty);
+            Invalidate();
+        }
+
+        /// <summary>A click selects the pane under the pointer.</summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            int width = ClientSize.Width / Math.Max(1, m_panes.ColumnCount), height = ClientSize.Height / Math.Max(1, m_panes.RowCount);
+            int index = (e.Y / Math.Max(1, height)) * m_panes.ColumnCount + e.X / Math.Max(1, width);
+            for (int i = 0; i < m_panes.Count; i++)
+                m_panes[i].Selected = i == index;
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            DrawPageTo(e.Graphics, ClientRectangle);
+        }
+
+        public IPropertyPage[] CreatePropertyPages()
+        {
+            return new IPropertyPage[] { new DisplayPropertyPage("Display", this, null) };
         }
 
         protected override void OnResize(EventArgs e)

@@ -1,11 +1,13 @@
-// Stand-in for the host application's sample data pane (SampleData): its plot of the signals of a
-// sample's data file. No data files are read here, so no signals are available; settings are plain
+// Stand-in for the host application's sample data pane (SampleData): its plot of the signals of the
+// current sample's data file. No data files are read here: a sample's signals are the transitions
+// its compounds list, and deconvolution finds the compounds that have a peak. Settings are plain
 // state and actions on the host's screen are logged.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
-using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Controls2;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.SampleData
@@ -31,14 +33,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.SampleData
 
     public class PlotControl : Agilent.MassSpectrometry.GUI.Plot.PlotControl
     {
-        private readonly List<Signal> m_available = new List<Signal>();
+        private static readonly Color[] s_colors = { Color.Blue, Color.Red, Color.Green, Color.Orange, Color.Purple, Color.Brown };
+        private readonly DataNavigator m_navigator;
         private readonly List<Signal> m_displayed = new List<Signal>();
+        private bool m_showTic;
 
-        public PlotControl()
+        public PlotControl(DataNavigator navigator)
         {
+            m_navigator = navigator;
             AutoScale = true;
             ShowTic = true;
             MaxNumVisibleRows = 4;
+            navigator.PresentationState.BatchFileOpened += delegate
+            {
+                m_displayed.Clear();
+                ClearSpectrumPanes();
+                TimeRange = null;
+            };
         }
 
         public static int CompareSignal(Signal a, Signal b)
@@ -49,17 +60,54 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.SampleData
             return c;
         }
 
-        public Signal[] GetAvailableSignals() { return m_available.ToArray(); }
+        /// <summary>The target compounds of the navigator's current sample.</summary>
+        private IEnumerable<QuantitationDataSet.TargetCompoundRow> SampleCompounds
+        {
+            get { short sampleId = m_navigator.SampleId; return m_navigator.Compounds.Where(r => r.SampleID == sampleId); }
+        }
+
+        /// <summary>The MS signals of the current sample's data file: one for each transition its compounds were acquired at.</summary>
+        public Signal[] GetAvailableSignals()
+        {
+            List<Signal> signals = SampleCompounds.Where(r => !r.IsNull("Transition")).Select(r => (string)r["Transition"])
+                .Distinct().Select(t => new Signal("MS", 1, t)).ToList();
+            signals.Sort(CompareSignal);
+            return signals.ToArray();
+        }
+
         public Signal[] GetDisplayedSignals() { return m_displayed.ToArray(); }
-        public Color GetSignalColor(Signal signal) { return Color.Blue; }
+
+        /// <summary>Each available signal has its own colour; an unknown one has none.</summary>
+        public Color GetSignalColor(Signal signal)
+        {
+            int index = Array.FindIndex(GetAvailableSignals(), s => CompareSignal(s, signal) == 0);
+            return index < 0 ? Color.Empty : s_colors[index % s_colors.Length];
+        }
 
         public void DisplaySignal(Signal signal)
         {
+            if (!GetAvailableSignals().Any(s => CompareSignal(s, signal) == 0))
+                throw new ArgumentException("The sample has no signal " + signal + ".", "signal");
             if (!m_displayed.Exists(s => CompareSignal(s, signal) == 0))
                 m_displayed.Add(signal);
+            Relayout();
         }
 
-        public void HideSignal(Signal signal) { m_displayed.RemoveAll(s => CompareSignal(s, signal) == 0); }
+        public void HideSignal(Signal signal)
+        {
+            m_displayed.RemoveAll(s => CompareSignal(s, signal) == 0);
+            Relayout();
+        }
+
+        /// <summary>One row for the TIC where it shows, one for each displayed signal, and one for the spectrum where one is extracted.</summary>
+        private void Relayout()
+        {
+            List<string> titles = new List<string>();
+            if (ShowTic) titles.Add("TIC");
+            titles.AddRange(m_displayed.Select(s => s.ToString()));
+            if (HasSpectrumPanes) titles.Add("Spectrum " + m_spectrum);
+            SetLayout(1, titles.ToArray());
+        }
 
         public bool AutoScale { get; set; }
         public bool CanAutoScale { get { return true; } }
@@ -67,36 +115,78 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.SampleData
         public void AutoScaleY() { HostLog.Write("SampleData.AutoScaleY"); }
         public bool CanCopy { get { return true; } }
         public void Copy() { HostLog.Write("SampleData.Copy"); }
-        public bool CanCreateTargetCompound { get { return false; } }
-        public bool CanCreateTargetQualifier { get { return false; } }
+        /// <summary>A compound or qualifier is created in the method being edited from an extracted spectrum.</summary>
+        public bool CanCreateTargetCompound { get { return HasSpectrumPanes && m_navigator.PresentationState.EditingMethod; } }
+        public bool CanCreateTargetQualifier { get { return CanCreateTargetCompound && m_navigator.IsCompoundValid; } }
         public void CreateTargetCompound() { HostLog.Write("SampleData.CreateTargetCompound"); }
         public void CreateTargetQualifier() { HostLog.Write("SampleData.CreateTargetQualifier"); }
-        public bool HasSpectrumPanes { get; private set; }
-        public void ClearSpectrumPanes() { HasSpectrumPanes = false; }
-        public void ShowSpectrum(double start, double end) { HasSpectrumPanes = true; }
+
+        private string m_spectrum;
+        public bool HasSpectrumPanes { get { return m_spectrum != null; } }
+        public void ClearSpectrumPanes() { m_spectrum = null; Relayout(); }
+
+        public void ShowSpectrum(double start, double end)
+        {
+            m_spectrum = start.ToString("0.###", CultureInfo.InvariantCulture) + "-" + end.ToString("0.###", CultureInfo.InvariantCulture) + " min";
+            Relayout();
+        }
+
         public short MaxNumVisibleRows { get; set; }
-        public bool CanSearchLibrary { get { return false; } }
+        public bool CanSearchLibrary { get { return HasSpectrumPanes; } }
         public void SearchLibrary() { HostLog.Write("SampleData.SearchLibrary"); }
-        public bool CanFindComponents { get { return false; } }
-        public List<Component> FindComponents() { return new List<Component>(); }
-        public void ShowComponents(List<Component> components) { HostLog.Write("SampleData.ShowComponents " + components.Count); }
-        /// <summary>The time range the user selected; none here.</summary>
-        public IRange TimeRange { get { return null; } }
+        public bool CanFindComponents { get { return m_navigator.IsSampleValid; } }
+
+        /// <summary>
+        /// Deconvolutes the current sample, one step for each of its target compounds, raising the
+        /// presentation state's deconvolution events; a component is found for each compound with a peak.
+        /// </summary>
+        public List<Component> FindComponents()
+        {
+            PresentationState state = m_navigator.PresentationState;
+            QuantitationDataSet.TargetCompoundRow[] targets = SampleCompounds.ToArray();
+            string sample = m_navigator.SampleId.ToString(CultureInfo.InvariantCulture);
+            List<Component> components = new List<Component>();
+            state.RaiseDeconvolutionStart(new AnalysisEventArgs(targets.Length, 0, sample));
+            for (int i = 0; i < targets.Length; i++)
+            {
+                string name = targets[i].IsNull("CompoundName") ? "" : targets[i].CompoundName;
+                state.RaiseDeconvolutionStep(new AnalysisEventArgs(targets.Length, i, name));
+                if (targets[i].GetPeakRows().Length > 0)
+                    components.Add(new Component(name));
+            }
+            state.RaiseDeconvolutionEnd(new AnalysisEventArgs(targets.Length, targets.Length, sample));
+            return components;
+        }
+
+        public void ShowComponents(List<Component> components)
+        {
+            HostLog.Write("SampleData.ShowComponents " + string.Join(", ", components.Select(c => c.Name)));
+        }
+
+        /// <summary>The time range the user selected on the plot, or null.</summary>
+        public IRange TimeRange { get; set; }
         public NormalizeType NormalizeType { get; set; }
-        public bool CanNormalizeEachX { get { return false; } }
-        public bool ShowTic { get; set; }
+        /// <summary>Each signal can be normalized on its own where more than one shows.</summary>
+        public bool CanNormalizeEachX { get { return Panes.Count > 1; } }
+
+        public bool ShowTic
+        {
+            get { return m_showTic; }
+            set { m_showTic = value; Relayout(); }
+        }
+
         public bool ShowCurrentCompound { get; set; }
         public bool OverlayTargetCompounds { get; set; }
         public bool OverlayIstdCompounds { get; set; }
-        public IPropertyPage[] CreatePropertyPages() { return new IPropertyPage[0]; }
     }
 
     public class SampleDataControl : UserControl
     {
-        private readonly PlotControl m_plotControl = new PlotControl();
+        private readonly PlotControl m_plotControl;
 
-        public SampleDataControl()
+        public SampleDataControl(DataNavigator navigator)
         {
+            m_plotControl = new PlotControl(navigator) { Name = "SampleData" };
             m_plotControl.Dock = DockStyle.Fill;
             Controls.Add(m_plotControl);
         }

@@ -1,6 +1,7 @@
 // Stand-in for the host application's UI utilities (UIUtils): message boxes, help, wait cursor,
 // number formats, application configuration and plot printing.
 using System;
+using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.GUI.Plot;
@@ -70,28 +71,52 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIUtils
         public static PlotPageSettings LoadConfigurationString(string text)
         {
             PrintPlotZoomType zoom;
-            if (string.IsNullOrEmpty(text) || !Enum.TryParse(text, out zoom))
+            if (string.IsNullOrEmpty(text) || !Enum.TryParse(text, out zoom) || !Enum.IsDefined(typeof(PrintPlotZoomType), zoom))
                 return null;
             return new PlotPageSettings { Zoom = zoom };
         }
 
         public void ShowPageSetupDialog(Control control, PrinterSettings printerSettings, bool metric)
         {
-            HostLog.Write("PageSetup " + control.Name);
+            HostLog.Write("PageSetup " + control.Name + (printerSettings.DefaultPageSettings.Landscape ? " landscape" : " portrait"));
         }
     }
 
+    /// <summary>Prints a plot on one page: fitted to the page's margins, or at its size on screen.</summary>
     public class PlotPrintDocument : PrintDocument
     {
         public PlotPrintDocument(Control control, PrinterSettings printerSettings, PlotPageSettings pageSettings)
         {
             Control = control;
             PageSettingsOfPlot = pageSettings;
+            PrinterSettings = printerSettings;
+            DefaultPageSettings = printerSettings.DefaultPageSettings;
             DocumentName = control.Name;
         }
 
         public Control Control { get; private set; }
         public PlotPageSettings PageSettingsOfPlot { get; private set; }
+
+        protected override void OnPrintPage(PrintPageEventArgs e)
+        {
+            base.OnPrintPage(e);
+            Rectangle bounds = e.MarginBounds;
+            if (PageSettingsOfPlot.Zoom == PrintPlotZoomType.Explicit)
+                bounds.Size = Control.ClientSize;
+            PlotControl plot = Control as PlotControl;
+            if (plot != null)
+            {
+                plot.DrawPageTo(e.Graphics, bounds);
+            }
+            else
+            {
+                using (Bitmap image = new Bitmap(Math.Max(1, Control.Width), Math.Max(1, Control.Height)))
+                {
+                    Control.DrawToBitmap(image, new Rectangle(Point.Empty, image.Size));
+                    e.Graphics.DrawImage(image, bounds);
+                }
+            }
+        }
     }
 
     public static class PrintUtils
@@ -108,14 +133,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIUtils
             }
         }
 
+        /// <summary>
+        /// Lays the document's pages out through a preview controller (the printer, a device, gets
+        /// nothing) and logs how many there are.
+        /// </summary>
+        private static void Render(PrintDocument document, string action)
+        {
+            PreviewPrintController controller = new PreviewPrintController();
+            document.PrintController = controller;
+            document.Print();
+            PreviewPageInfo[] pages = controller.GetPreviewPageInfo();
+            foreach (PreviewPageInfo page in pages)
+                page.Image.Dispose();
+            HostLog.Write(action + " " + document.DocumentName + ": " + pages.Length + " page(s), "
+                + (document.DefaultPageSettings.Landscape ? "landscape" : "portrait"));
+        }
+
         public static void PrintPlot(PrintDocument document, bool displayDialog, bool metric)
         {
-            HostLog.Write("Print " + document.DocumentName);
+            Render(document, displayDialog ? "Print (with dialog)" : "Print");
         }
 
         public static void PrintPreviewPlot(PrintDocument document, bool metric)
         {
-            HostLog.Write("PrintPreview " + document.DocumentName);
+            Render(document, "PrintPreview");
         }
     }
 }
