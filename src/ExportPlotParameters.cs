@@ -246,16 +246,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                         // if not drawing all panes, an individual pane is being exported (use it's size instead of the entire control)
                         if (m_allPanes)
                         {
-                            // Adding 0.5 before rounding pushes a fractional size up to the next
-                            // pixel, e.g. 401 px at zoom 1.5 gives 601.5 + 0.5 = 602.
-                            sizeOutputImage.Width = (int)Math.Round((rcControl.Width * zoom) + 0.5f); // round up
-                            sizeOutputImage.Height = (int)Math.Round((rcControl.Height * zoom) + 0.5f); // round up
+                            // A fractional size is rounded up to the next pixel, e.g. 401 px at
+                            // zoom 1.5 gives 601.5, so 602; a whole size is kept.
+                            sizeOutputImage.Width = (int)Math.Ceiling(rcControl.Width * zoom); // round up
+                            sizeOutputImage.Height = (int)Math.Ceiling(rcControl.Height * zoom); // round up
                             drawSize = rcControl.Size;
                         }
                         else
                         {
-                            sizeOutputImage.Width = (int)Math.Round((targetPane.Width * zoom) + 0.5f); // round up
-                            sizeOutputImage.Height = (int)Math.Round((targetPane.Height * zoom) + 0.5f); // round up
+                            sizeOutputImage.Width = (int)Math.Ceiling(targetPane.Width * zoom); // round up
+                            sizeOutputImage.Height = (int)Math.Ceiling(targetPane.Height * zoom); // round up
                             drawSize = new Size(targetPane.Width, targetPane.Height);
                         }
                         break;
@@ -264,10 +264,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                         using (Graphics gControl = control.CreateGraphics())
                         {
                             // Page inches times screen DPI give pixels, e.g. 5 in at 96 DPI gives
-                            // 480 + 0.5, which rounds to 480; drawSize equals the image so the
-                            // chart fills the page.
-                            sizeOutputImage.Width = (int)Math.Round((m_pageSize.Width * gControl.DpiX) + 0.5f); // round up
-                            sizeOutputImage.Height = (int)Math.Round((m_pageSize.Height * gControl.DpiY) + 0.5f); // round up
+                            // 480; drawSize equals the image so the chart fills the page.
+                            sizeOutputImage.Width = (int)Math.Ceiling(m_pageSize.Width * gControl.DpiX); // round up
+                            sizeOutputImage.Height = (int)Math.Ceiling(m_pageSize.Height * gControl.DpiY); // round up
                             drawSize = sizeOutputImage;
                         }
                         break;

@@ -78,6 +78,8 @@ public class PlotPaneTests
             {
                 IExportPlotParameters parameters = pane.CreateExportParameters();
                 parameters.FilePath = file;
+                pane.Export(parameters);
+                Assert.Equal(new Size(401, 201), ImageSize(file));
                 parameters.Zoom = 1.5f;
                 pane.Export(parameters);
                 Assert.Equal(new Size(602, 302), ImageSize(file));
@@ -90,7 +92,7 @@ public class PlotPaneTests
                 parameters.ImageFormat = ImageFormat.Png;
                 pane.Export(parameters);
                 using (Graphics g = plot.CreateGraphics())
-                    Assert.Equal(new Size((int)Math.Round(2 * g.DpiX + 0.5f), (int)Math.Round(g.DpiY + 0.5f)), ImageSize(file));
+                    Assert.Equal(new Size((int)Math.Ceiling(2 * g.DpiX), (int)Math.Ceiling(g.DpiY)), ImageSize(file));
             }
             finally
             {
