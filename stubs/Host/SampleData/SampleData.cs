@@ -144,7 +144,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.SampleData
         {
             PresentationState state = m_navigator.PresentationState;
             QuantitationDataSet.TargetCompoundRow[] targets = SampleCompounds.ToArray();
-            string sample = m_navigator.SampleId.ToString(CultureInfo.InvariantCulture);
+            QuantitationDataSet.BatchRow row = m_navigator.Samples.FirstOrDefault(r => r.SampleID == m_navigator.SampleId);
+            string sample = row == null || row.IsNull("SampleName") ? "" : (string)row["SampleName"];
             List<Component> components = new List<Component>();
             state.RaiseDeconvolutionStart(new AnalysisEventArgs(targets.Length, 0, sample));
             for (int i = 0; i < targets.Length; i++)
@@ -154,7 +155,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.SampleData
                 if (targets[i].GetPeakRows().Length > 0)
                     components.Add(new Component(name));
             }
-            state.RaiseDeconvolutionEnd(new AnalysisEventArgs(targets.Length, targets.Length, sample));
+            state.RaiseDeconvolutionEnd(new AnalysisEventArgs(targets.Length, targets.Length - 1, sample));
             return components;
         }
 
