@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis.ApplicationCommand;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.CompoundsAtAGlance;
@@ -30,16 +29,6 @@ public class CompoundsAtAGlanceTests
         });
     }
 
-    private static string Logged(Action action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
-    }
-
     [Fact]
     public void WithoutAWindowMembersAnswerNoWindow()
     {
@@ -51,7 +40,7 @@ public class CompoundsAtAGlanceTests
             cag.SetupGraphics(null, null, null, null, "Unknown", null, null, true, null, null, null, null);
             cag.SetPaneDimension(3, 3);
             cag.MoveNextReviewItem();
-            Assert.Equal("", Logged(() => { cag.Print(); cag.PageSetup(); cag.AutoScale(); cag.NavigateBag(); cag.ShowHelpContents(); }));
+            Assert.Equal("", m_host.Logged(() => { cag.Print(); cag.PageSetup(); cag.AutoScale(); cag.NavigateBag(); cag.ShowHelpContents(); }));
             Assert.Null(cag.ToolbarsManager);
             Assert.Null(cag.GetToolbar("Main", "Standard"));
             Assert.Null(cag.CurrentReviewItemIndex);
@@ -151,7 +140,7 @@ public class CompoundsAtAGlanceTests
                 Assert.Equal("Compound", cag.ReviewMode);
             });
             Config.SettingsSection.DefaultLayout.Overlay = "Diagonal";
-            log = Logged(() => m_host.Modal(() => Cag.Show(), form => { caption = form.Text; form.Close(); }));
+            log = m_host.Logged(() => m_host.Modal(() => Cag.Show(), form => { caption = form.Text; form.Close(); }));
         }
         finally
         {
@@ -191,7 +180,7 @@ public class CompoundsAtAGlanceTests
         {
             Assert.True(cag.CanCopy && cag.CanCopyPage && cag.CanAutoScale && cag.CanFitToCalibrationLevel
                 && cag.CanManualIntegrate && cag.CanZeroPeakSelectedPanes);
-            string log = Logged(() =>
+            string log = m_host.Logged(() =>
             {
                 cag.Copy();
                 cag.CopyPage();
@@ -212,7 +201,7 @@ public class CompoundsAtAGlanceTests
                 + "Cag.FitToCalibrationLevel highest|Cag.ManualIntegrate|Cag.ZeroPeakSelectedPanes|Cag.Help.Contents|"
                 + "Cag.Help.Index|Cag.Help.Search|Print (with dialog) CompoundsAtAGlance: 1 page(s), portrait|"
                 + "PrintPreview CompoundsAtAGlance: 1 page(s), portrait|PageSetup CompoundsAtAGlance portrait",
-                string.Join("|", log.Replace("[host] ", "").Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries)));
+                log.Replace("[host] ", ""));
         });
     }
 

@@ -19,7 +19,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         {
             m_plotControl.Dock = DockStyle.Fill;
             m_plotControl.Name = GetType().Name;
-            m_plotControl.SetLayout(1, GetType().Name);
+            m_plotControl.SetLayout(GetType().Name);
             Controls.Add(m_plotControl);
             AutoScale = true;
         }

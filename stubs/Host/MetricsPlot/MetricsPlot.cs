@@ -46,7 +46,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.MetricsPlot
         public MetricsPlotControl(IPlottableGrid plottableGrid)
         {
             m_plotControl = new PlotControl(plottableGrid) { Name = "MetricsPlot" };
-            m_plotControl.SetLayout(1, "MetricsPlot");
+            m_plotControl.SetLayout("MetricsPlot");
             m_plotControl.Dock = DockStyle.Fill;
             Controls.Add(m_plotControl);
         }

@@ -73,17 +73,17 @@ namespace Agilent.MassSpectrometry.GUI.Plot
         public PlotControl()
         {
             Size = new Size(400, 300);
-            SetLayout(1, "Plot");
+            SetLayout("Plot");
         }
 
         public PaneCollection Panes { get { return m_panes; } }
 
-        /// <summary>Lays the plot out in the given columns, one pane for each title, the first one selected.</summary>
-        public void SetLayout(int columns, params string[] titles)
+        /// <summary>Lays the plot out as one column of panes, one for each title, the first one selected.</summary>
+        public void SetLayout(params string[] titles)
         {
             m_panes.Clear();
-            m_panes.ColumnCount = titles.Length == 0 ? 0 : columns;
-            m_panes.RowCount = titles.Length == 0 ? 0 : (titles.Length + columns - 1) / columns;
+            m_panes.ColumnCount = titles.Length == 0 ? 0 : 1;
+            m_panes.RowCount = titles.Length;
             foreach (string title in titles)
                 m_panes.Add(new Pane(title));
             if (m_panes.Count > 0)
@@ -96,10 +96,12 @@ namespace Agilent.MassSpectrometry.GUI.Plot
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            int width = ClientSize.Width / Math.Max(1, m_panes.ColumnCount), height = ClientSize.Height / Math.Max(1, m_panes.RowCount);
-            int index = (e.Y / Math.Max(1, height)) * m_panes.ColumnCount + e.X / Math.Max(1, width);
             for (int i = 0; i < m_panes.Count; i++)
-                m_panes[i].Selected = i == index;
+            {
+                Pane pane = m_panes[i];
+                int x = (i % m_panes.ColumnCount) * pane.Width, y = (i / m_panes.ColumnCount) * pane.Height;
+                pane.Selected = e.X >= x && e.X < x + pane.Width && e.Y >= y && e.Y < y + pane.Height;
+            }
         }
 
         protected override void OnPaint(PaintEventArgs e)

@@ -106,7 +106,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.SampleData
             if (ShowTic) titles.Add("TIC");
             titles.AddRange(m_displayed.Select(s => s.ToString()));
             if (HasSpectrumPanes) titles.Add("Spectrum " + m_spectrum);
-            SetLayout(1, titles.ToArray());
+            SetLayout(titles.ToArray());
         }
 
         public bool AutoScale { get; set; }
