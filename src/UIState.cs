@@ -876,8 +876,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                     args.AddRange(parameters);
                 }
                 AppCommandBase cmd = (AppCommandBase)Activator.CreateInstance(commandType, args.ToArray());
-                // The command is built the same way as in ExecuteCommand, but no compliance
-                // pre-command is run here. The progress dialog is owned by the main form.
+                // The command is built and passes the compliance pre-command step the same way
+                // as in ExecuteCommand. The progress dialog is owned by the main form.
+                if (!(cmd is CmdOpenBatchTable) && !(cmd is CmdNewBatchTable))
+                {
+                    ps.PerformCompliancePreCommand(m_form, ((IComplianceLightCommand)cmd).Name, cmd.ActionString);
+                }
                 return ProgressDialog.Show(m_form, ps, cmd);
             }
             catch (Exception e)

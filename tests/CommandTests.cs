@@ -156,7 +156,7 @@ public class AddInNAME : IAddIn
     }
 
     [Fact]
-    public void ExecuteCommandRunsTheScriptsCommandAfterThePreCommand()
+    public void CommandsRunOnlyAfterThePreCommand()
     {
         FullCompliance fake = new FullCompliance { Answer = true };
         WithCompliance(fake, () =>
@@ -164,7 +164,8 @@ public class AddInNAME : IAddIn
             Assert.Equal("ab2", m_host.UI.ExecuteCommand(null, typeof(NamedCommand), "ab", 2));
             fake.Answer = false;
             Assert.Throws<UnauthorizedAccessException>(() => m_host.UI.ExecuteCommand(null, typeof(NamedCommand), "cd", 3));
-            Assert.Equal(new[] { "Named: Named ab", "Named: Named cd" }, fake.Calls);
+            Assert.Throws<UnauthorizedAccessException>(() => m_host.UI.ExecuteCommandWithProgressDialog(typeof(NamedCommand), "ef", 4));
+            Assert.Equal(new[] { "Named: Named ab", "Named: Named cd", "Named: Named ef" }, fake.Calls);
         });
     }
 
