@@ -178,6 +178,9 @@ public class FrameTests
                 }
                 ui.GetPane("MethodErrorListPane").Visible = false;
                 Assert.Null(ui.ActivePane);
+                // The pane that the user clicks into becomes the active pane.
+                m_host.Form.DockManager.ControlPanes["CalCurvePane"].Control.Select();
+                Assert.Same(ui.GetPane("CalCurvePane"), ui.ActivePane);
             }
             finally
             {

@@ -68,7 +68,8 @@ public class GridTests : IDisposable
         m_host.Run(() =>
         {
             IGrid grid = Grid(which);
-            Assert.Null(grid.ActiveBandName);
+            // Opening the batch navigates the worktable to the first sample's first compound row.
+            Assert.Equal(which == "Worktable" ? "TargetCompound" : null, grid.ActiveBandName);
             Assert.Null(grid.ActiveColumnName);
             Assert.Empty(grid.GetSelectedRows());
 

@@ -57,10 +57,12 @@ public class MethodEditingTests
             Assert.Equal(3, m_host.Script.MethodDataSet.CalibrationTable.Count);
             Assert.EndsWith("Example.method.xml", UI.EditMethodState.MethodFilePathName);
             Assert.False(UI.EditMethodState.IsDirty);
+            UI.EditMethodState.NavigateCompound(2);
         });
         m_host.Run(() =>
         {
             Assert.False(UI.EditingMethod);
+            Assert.False(UI.EditMethodState.CurrentObjectIsTargetCompound);
             Assert.Equal(0, UI.MethodDataSet.TargetCompoundTable.Count);
             IEditMethodState state = UI.EditMethodState;
             const string text = "This operation is available only while a method is being edited.";
@@ -188,6 +190,7 @@ public class MethodEditingTests
             Assert.Equal(new short[] { 1, 3 }, pane.GetFilteredCompoundIds());
             Assert.Equal(new[] { 1 }, UI.EditMethodState.GetTimeSegments());
             Assert.Empty(UI.MethodDataSet.TargetQualifierTable.Select("CompoundID = 2"));
+            Assert.Empty(UI.MethodDataSet.CalibrationTable.Select("CompoundID = 2"));
             Assert.Equal(2, m_host.Form.MethodTablePane.GridControl.DisplayLayout.Bands["TargetCompound"].Rows.Count);
         });
     }

@@ -80,6 +80,13 @@ public class NavigationTests
             Assert.Equal("-1 -1 1", ids("TargetQualifier", 0));
             Assert.Equal("-1 -1 1", ids("PeakQualifier", 0));
             Assert.Equal("-1 -1 -1", ids("Batch", 0));
+
+            // Activating a row navigates to its sample and compound; navigating activates the compound row.
+            grid.ActiveRow = bands["Peak"].Rows[7];
+            Assert.Equal("3 2", ui.CurrentSampleId + " " + ui.CurrentCompoundId);
+            ui.NavigateSample(2);
+            Assert.Same(bands["TargetCompound"].Rows[4], grid.ActiveRow);
+            Assert.Equal(-1, ui.CurrentPeakId);
         });
     }
 
@@ -264,9 +271,13 @@ public class NavigationTests
             grid.Selected.Rows.AddRange(band.Rows.Take(2));
             grid.ActiveCell = new UltraGridCell(band.Rows[0], band.Columns["SampleName"]);
             Assert.True(Pane.CanFillDown);
+            Assert.False(m_host.UI.IsBatchDirty);
             Pane.FillDown();
+            Assert.Equal(band.Rows[0].ListObject["SampleName"], band.Rows[1].ListObject["SampleName"]);
+            Assert.True(m_host.UI.IsBatchDirty);
             grid.Selected.Rows.Clear();
             grid.ActiveCell = null;
         });
+        m_host.OpenExampleBatch();
     }
 }

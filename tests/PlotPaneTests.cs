@@ -141,11 +141,20 @@ public class PlotPaneTests
     }
 
     [Fact]
-    public void ExportDialogAnswersOkOrCancel()
+    public void ExportDialogAppliesOnOkAndLeavesTheParametersOnCancel()
     {
         IExportPlotParameters parameters = m_host.Run(() => m_host.UI.ChromSpecPane.CreateExportParameters());
-        Assert.Equal(DialogResult.OK, m_host.Modal(() => m_host.UI.ChromSpecPane.ShowExportDialog(parameters), form => ((Button)form.AcceptButton).PerformClick()));
-        Assert.Equal(DialogResult.Cancel, m_host.Modal(() => m_host.UI.ChromSpecPane.ShowExportDialog(parameters), form => ((Button)form.CancelButton).PerformClick()));
+        // The user edits Zoom in the dialog's property grid, then answers with the button.
+        Func<float, Func<Form, IButtonControl>, Action<Form>> answer = (zoom, button) => form =>
+        {
+            object edited = form.Controls.OfType<PropertyGrid>().Single().SelectedObject;
+            System.ComponentModel.TypeDescriptor.GetProperties(edited)["Zoom"].SetValue(edited, zoom);
+            ((Button)button(form)).PerformClick();
+        };
+        Assert.Equal(DialogResult.OK, m_host.Modal(() => m_host.UI.ChromSpecPane.ShowExportDialog(parameters), answer(2, f => f.AcceptButton)));
+        Assert.Equal(2, parameters.Zoom);
+        Assert.Equal(DialogResult.Cancel, m_host.Modal(() => m_host.UI.ChromSpecPane.ShowExportDialog(parameters), answer(3, f => f.CancelButton)));
+        Assert.Equal(2, parameters.Zoom);
     }
 
     [Fact]

@@ -1,4 +1,6 @@
 using System;
+using System.CodeDom.Compiler;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -54,20 +56,28 @@ public class StartTests
     [Fact]
     public void ScriptRunsWithItsReferencesAndImports()
     {
+        // A library referenced by its path, away from the host program's folder.
+        string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Directory.CreateDirectory(folder);
+        string library = Path.Combine(folder, "ScriptLibrary.dll");
+        Assert.False(CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(new CompilerParameters(new string[0], library),
+            "public static class Library { public static int One() { return 1; } }").Errors.HasErrors);
         object value = m_host.Run(() => RunScript(
-            "//@ reference System.Core.dll\n//@ import System.Linq\n//@ import Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF\n" +
+            "//@ reference System.Core.dll\n//@ reference " + library + "\n//@ import System.Linq\n" +
+            "//@ import Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF\n" +
             "public static class S { public static object Run(IScriptInterface si) {\n" +
             "  si.UIState.SetConstant(\"ran\", \"yes\");\n" +
-            "  return new[] { 3, 1, 2 }.OrderBy(x => x).First() + si.UIState.Constants[\"ran\"]; } }\n"));
-        Assert.Equal("1yes", value);
+            "  return new[] { 3, 1, 2 }.OrderBy(x => x).First() + Library.One() + si.UIState.Constants[\"ran\"]; } }\n"));
+        Directory.Delete(folder, true);
+        Assert.Equal("2yes", value);
     }
 
     [Fact]
     public void ScriptErrorsReachTheCaller()
     {
         InvalidOperationException compile = Assert.Throws<InvalidOperationException>(() => m_host.Run(() => RunScript(
-            "public static class S {\n public static object Run(object si) { return undefinedName; } }\n")));
-        Assert.Contains("2:", compile.Message);
+            "//@ import System\npublic static class S {\n public static object Run(object si) { return undefinedName; } }\n")));
+        Assert.Contains("3:", compile.Message);
         Assert.Contains("undefinedName", compile.Message);
         Assert.Throws<FormatException>(() => m_host.Run(() => RunScript(
             "public static class S { public static object Run(object si) { throw new System.FormatException(); } }")));
@@ -117,6 +127,17 @@ public class StartTests
             ui.ExecuteCommand(null, typeof(CmdNewBatchTable), Path.GetTempPath(), "New.batch.xml");
             Assert.Equal("New.batch.xml", ui.BatchFileName);
             Assert.Equal(0, m_host.Script.BatchDataSet.BatchTable.Count);
+            Assert.Equal("Unprocessed", m_host.Script.BatchDataSet.BatchState);
+
+            // A batch without results (peak rows) opens unprocessed.
+            QuantitationDataSet data = new QuantitationDataSet();
+            data.ReadXml(Path.Combine(HostFixture.ExampleFolder, "Example.batch.xml"), XmlReadMode.IgnoreSchema);
+            data.PeakQualifier.Clear();
+            data.Peak.Clear();
+            data.WriteXml(Path.Combine(Path.GetTempPath(), "New.batch.xml"), XmlWriteMode.WriteSchema);
+            ui.ExecuteCommand(null, typeof(CmdOpenBatchTable), Path.GetTempPath(), "New.batch.xml");
+            File.Delete(Path.Combine(Path.GetTempPath(), "New.batch.xml"));
+            Assert.Equal(3, m_host.Script.BatchDataSet.BatchTable.Count);
             Assert.Equal("Unprocessed", m_host.Script.BatchDataSet.BatchState);
         });
         m_host.OpenExampleBatch();

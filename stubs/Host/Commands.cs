@@ -40,7 +40,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             QuantitationDataSet data = new QuantitationDataSet();
             data.ReadXml(Path.Combine(m_folder, m_file), XmlReadMode.IgnoreSchema);
             short batchId = data.Batch.Count > 0 ? data.Batch[0].BatchID : (short)0;
-            return BatchOpener.Open(Context, data, batchId, m_folder, m_file, BatchState.Processed);
+            BatchState state = data.Peak.Count > 0 ? BatchState.Processed : BatchState.Unprocessed;
+            return BatchOpener.Open(Context, data, batchId, m_folder, m_file, state);
         }
     }
 
@@ -83,7 +84,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             ps.BatchDirectory = folder;
             ps.BatchFileName = file;
             ps.HasBatch = true;
-            ps.IsBatchDirty = false;
             ps.RaiseBatchFileOpened();
             return true;
         }

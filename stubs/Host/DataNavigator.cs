@@ -26,6 +26,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
         }
 
         public PresentationState PresentationState { get; private set; }
+
+        /// <summary>Raised after a move to another sample or compound.</summary>
+        public event EventHandler Navigated;
+
+        private void RaiseNavigated() { if (Navigated != null) Navigated(this, EventArgs.Empty); }
         public short BatchId { get { return PresentationState.BatchId; } }
         public short SampleId { get; private set; }
         public short CompoundId { get; private set; }
@@ -72,6 +77,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
                 QuantitationDataSet.TargetCompoundRow row = FindCompound(SampleId, value);
                 if (row != null)
                     CompoundId = row.CompoundID;
+                RaiseNavigated();
             }
         }
 
@@ -88,6 +94,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             QuantitationDataSet.TargetCompoundRow row = FindCompound(sampleId, m_compoundKey);
             if (row != null)
                 CompoundId = row.CompoundID;
+            RaiseNavigated();
         }
 
         public void NavigateCompound(short sampleId, short compoundId)
@@ -97,6 +104,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             QuantitationDataSet.TargetCompoundRow row = CurrentCompoundRow;
             if (row != null)
                 m_compoundKey = new CompoundKey(row);
+            RaiseNavigated();
         }
 
         /// <summary>Puts the navigator on the first sample of the batch and its first compound.</summary>

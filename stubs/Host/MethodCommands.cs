@@ -28,6 +28,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             Context.MethodDataSet = method;
             Context.MethodFilePathName = m_path;
             Context.EditingMethod = true;
+            Context.PresentationState.ResetEditMethodState();
             Context.PresentationState.RaiseMethodEditingStarting();
             return true;
         }
@@ -48,6 +49,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             Context.EditingMethod = false;
             Context.MethodDataSet = null;
             Context.MethodFilePathName = null;
+            Context.PresentationState.ResetEditMethodState();
             return true;
         }
     }

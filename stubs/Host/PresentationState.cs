@@ -51,7 +51,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
         public short BatchId { get; internal set; }
         public string BatchDirectory { get; internal set; }
         public string BatchFileName { get; internal set; }
-        public bool IsBatchDirty { get; internal set; }
+        /// <summary>True while the open batch's data has changes that were not accepted (opening or creating a batch accepts them).</summary>
+        public bool IsBatchDirty { get { return HasBatch && Context.BatchDataSet.HasChanges(); } }
         public InstrumentType InstrumentType { get; set; }
         public bool EditingMethod { get { return Context.EditingMethod; } }
         public bool CanEditMethod { get { return HasBatch && !EditingMethod; } }
@@ -134,6 +135,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             }
         }
 
+        /// <summary>Opening or closing a method starts a fresh edit-method state.</summary>
+        internal void ResetEditMethodState() { m_editMethodState = null; }
+
         /// <summary>
         /// Compiles the script read from the reader in memory and calls its public static
         /// Run(IScriptInterface) on this thread. The returned result is already complete.
@@ -193,6 +197,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             StringBuilder source = new StringBuilder();
             foreach (string import in imports)
                 source.Append("using ").Append(import).Append(";").AppendLine();
+            // Compile errors then report the line of the script file, not of the generated text.
+            if (imports.Length > 0)
+                source.AppendLine("#line 1");
             source.Append(text);
 
             CompilerResults results = provider.CompileAssemblyFromSource(parameters, source.ToString());
@@ -207,21 +214,40 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
                 throw new InvalidOperationException(message.ToString());
             }
 
-            foreach (Type type in results.CompiledAssembly.GetTypes())
+            // The script's references load from their paths while it runs.
+            ResolveEventHandler resolve = (sender, e) =>
             {
-                MethodInfo run = type.GetMethod("Run", BindingFlags.Public | BindingFlags.Static);
-                if (run != null)
+                string name = new AssemblyName(e.Name).Name;
+                foreach (string reference in references)
                 {
-                    try
+                    if (File.Exists(reference) && string.Equals(Path.GetFileNameWithoutExtension(reference), name, StringComparison.OrdinalIgnoreCase))
+                        return Assembly.LoadFrom(reference);
+                }
+                return null;
+            };
+            AppDomain.CurrentDomain.AssemblyResolve += resolve;
+            try
+            {
+                foreach (Type type in results.CompiledAssembly.GetTypes())
+                {
+                    MethodInfo run = type.GetMethod("Run", BindingFlags.Public | BindingFlags.Static);
+                    if (run != null)
                     {
-                        return run.Invoke(null, new[] { scriptInterface });
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                        throw;
+                        try
+                        {
+                            return run.Invoke(null, new[] { scriptInterface });
+                        }
+                        catch (TargetInvocationException e)
+                        {
+                            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                            throw;
+                        }
                     }
                 }
+            }
+            finally
+            {
+                AppDomain.CurrentDomain.AssemblyResolve -= resolve;
             }
             throw new InvalidOperationException("The script has no public static Run(IScriptInterface) method.");
         }

@@ -30,6 +30,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative
             Tables.Add(new PeakQualifierDataTable());
             Relate("FK_Batch_TargetCompound", Batch, TargetCompound, "BatchID", "SampleID");
             Relate("FK_TargetCompound_TargetQualifier", TargetCompound, TargetQualifier, "BatchID", "SampleID", "CompoundID");
+            Relate("FK_TargetCompound_Calibration", TargetCompound, Calibration, "BatchID", "SampleID", "CompoundID");
             Relate("FK_TargetCompound_Peak", TargetCompound, Peak, "BatchID", "SampleID", "CompoundID");
             Relate("FK_TargetQualifier_PeakQualifier", TargetQualifier, PeakQualifier, "BatchID", "SampleID", "CompoundID", "QualifierID");
         }

@@ -1,5 +1,5 @@
 // Stand-in for the commercial dock manager (Infragistics UltraWinDock): keyed panes that each hold
-// one control and can be closed, shown and activated.
+// one control and can be closed, shown and activated; the pane whose control is entered is active.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -52,6 +52,8 @@ namespace Infragistics.Win.UltraWinDock
             m_manager = manager;
             Key = key;
             Control = control;
+            // The pane whose control the user enters becomes the active pane.
+            control.Enter += delegate { m_manager.ActivePane = this; };
         }
 
         public string Key { get; private set; }

@@ -13,10 +13,26 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private readonly UltraGridLayout m_layout = new UltraGridLayout();
         private readonly SelectedItems m_selected = new SelectedItems();
+        private UltraGridRow m_activeRow;
 
         public UltraGridLayout DisplayLayout { get { return m_layout; } }
         public SelectedItems Selected { get { return m_selected; } }
-        public UltraGridRow ActiveRow { get; set; }
+
+        /// <summary>Raised when another row becomes the active row.</summary>
+        public event EventHandler AfterRowActivate;
+
+        public UltraGridRow ActiveRow
+        {
+            get { return m_activeRow; }
+            set
+            {
+                if (m_activeRow == value)
+                    return;
+                m_activeRow = value;
+                if (value != null && AfterRowActivate != null)
+                    AfterRowActivate(this, EventArgs.Empty);
+            }
+        }
         public UltraGridCell ActiveCell { get; set; }
 
         /// <summary>

@@ -3,6 +3,7 @@
 // the ids of the grid's active row and the outlier flags and filters.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.FlagAndFilter;
@@ -19,6 +20,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         private readonly GridControlBase m_grid = new GridControlBase();
         private readonly SampleFilter m_types;
         private readonly SampleFilter m_groups;
+        private bool m_joining;
 
         public Worktable(DataNavigator navigator)
         {
@@ -34,7 +36,47 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
                 m_grid.SetDataBinding(data);
                 m_types.DisplayAll = true;
                 m_groups.DisplayAll = true;
+                Join(ActivateCurrentRow);
             };
+            m_grid.AfterRowActivate += delegate { Join(NavigateToActiveRow); };
+            navigator.Navigated += delegate { Join(ActivateCurrentRow); };
+        }
+
+        /// <summary>Runs one side of the join of the grid's active row and the navigator, unless the other side is running.</summary>
+        private void Join(Action action)
+        {
+            if (m_joining)
+                return;
+            m_joining = true;
+            try { action(); }
+            finally { m_joining = false; }
+        }
+
+        /// <summary>Activating a row navigates to its sample, and to its compound where the row has one.</summary>
+        private void NavigateToActiveRow()
+        {
+            DataRow row = m_grid.ActiveRow.ListObject;
+            if (!row.Table.Columns.Contains("SampleID"))
+                return;
+            if (row.Table.Columns.Contains("CompoundID"))
+                m_navigator.NavigateCompound((short)row["SampleID"], (short)row["CompoundID"]);
+            else
+                m_navigator.NavigateSample((short)row["SampleID"]);
+        }
+
+        /// <summary>Navigating activates the current sample's compound row, or its sample row where it has no such compound.</summary>
+        private void ActivateCurrentRow()
+        {
+            m_grid.ActiveRow = FindRow(SchemaConsts.TargetCompoundTableName, true) ?? FindRow(SchemaConsts.BatchTableName, false);
+        }
+
+        /// <summary>The band's row of the current sample (and compound), passing over rows no longer in the data (a batch being opened).</summary>
+        private UltraGridRow FindRow(string band, bool ofCompound)
+        {
+            if (!m_grid.DisplayLayout.Bands.Exists(band))
+                return null;
+            return m_grid.DisplayLayout.Bands[band].Rows.FirstOrDefault(r => (r.ListObject.RowState & (DataRowState.Deleted | DataRowState.Detached)) == 0
+                && (short)r.ListObject["SampleID"] == m_navigator.SampleId && (!ofCompound || (short)r.ListObject["CompoundID"] == m_navigator.CompoundId));
         }
 
         public GridControlBase GridControl { get { return m_grid; } }
@@ -95,8 +137,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         public bool CanStartAutoReview { get { return m_navigator.PresentationState.HasBatch; } }
         public void StartAutoReview(bool reviewCompounds) { HostLog.Write("Worktable.StartAutoReview " + reviewCompounds); }
         public void ShowSelectOutliersDialog() { HostLog.Write("Worktable.ShowSelectOutliersDialog"); }
-        public bool CanFillDown { get { return m_grid.ActiveCell != null && m_grid.Selected.Rows.Count > 1; } }
-        public void FillDown() { HostLog.Write("Worktable.FillDown"); }
+        public bool CanFillDown { get { return m_grid.CanFillDown; } }
+        public void FillDown() { m_grid.FillDown(); }
 
         /// <summary>The values of one sample column that the worktable hides; a sample without a value always shows.</summary>
         private sealed class SampleFilter

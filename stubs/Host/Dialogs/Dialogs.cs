@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF;
 using Agilent.MassSpectrometry.GUI.Plot;
@@ -59,7 +60,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Dialogs
                 dialog.Controls.Add(ok);
                 dialog.AcceptButton = ok;
                 dialog.CancelButton = cancel;
-                return dialog.ShowDialog(control) == DialogResult.OK;
+                // The grid edits the parameters in place; Cancel puts back the values they had.
+                PropertyInfo[] properties = typeof(IExportPlotParameters).GetProperties();
+                object[] before = Array.ConvertAll(properties, p => p.GetValue(parameters, null));
+                if (dialog.ShowDialog(control) == DialogResult.OK)
+                    return true;
+                for (int i = 0; i < properties.Length; i++)
+                    properties[i].SetValue(parameters, before[i], null);
+                return false;
             }
         }
     }

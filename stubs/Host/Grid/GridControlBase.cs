@@ -155,6 +155,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
         public void ExpandAll() { HostLog.Write("Grid.ExpandAll"); }
         public void CollapseAll() { HostLog.Write("Grid.CollapseAll"); }
 
+        /// <summary>The selected rows of the active cell's band, other than the active cell's row.</summary>
+        private List<UltraGridRow> FillDownRows()
+        {
+            UltraGridCell cell = ActiveCell;
+            return cell == null ? new List<UltraGridRow>()
+                : Selected.Rows.Where(r => r.Band == cell.Row.Band && r != cell.Row).ToList();
+        }
+
+        public bool CanFillDown { get { return FillDownRows().Count > 0; } }
+
+        /// <summary>Copies the active cell's value into its column of the other selected rows.</summary>
+        public void FillDown()
+        {
+            foreach (UltraGridRow row in FillDownRows())
+                row.ListObject[ActiveCell.Column.Key] = ActiveCell.Row.GetCellValue(ActiveCell.Column);
+        }
+
         public bool CanCopy { get { return Selected.Rows.Count > 0; } }
         public void Copy() { HostLog.Write("Grid.Copy"); }
         public bool CanDelete { get { return false; } }

@@ -67,22 +67,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodSetup
             return (row.ListObject.RowState & (DataRowState.Deleted | DataRowState.Detached)) != 0;
         }
 
-        /// <summary>The selected rows of the active cell's band, other than the active cell's row.</summary>
-        private List<UltraGridRow> FillDownRows()
-        {
-            UltraGridCell cell = m_grid.ActiveCell;
-            return cell == null ? new List<UltraGridRow>()
-                : m_grid.Selected.Rows.Where(r => r.Band == cell.Row.Band && r != cell.Row).ToList();
-        }
-
-        public bool CanFillDown { get { return FillDownRows().Count > 0; } }
-
-        /// <summary>Copies the active cell's value into its column of the other selected rows.</summary>
-        public void FillDown()
-        {
-            foreach (UltraGridRow row in FillDownRows())
-                row.ListObject[m_grid.ActiveCell.Column.Key] = m_grid.ActiveCell.Row.GetCellValue(m_grid.ActiveCell.Column);
-        }
+        public bool CanFillDown { get { return m_grid.CanFillDown; } }
+        public void FillDown() { m_grid.FillDown(); }
 
         /// <summary>Activates the given column's cell in the row of the edit-method state's current object.</summary>
         public void ActivateCell(string columnName)
