@@ -1,6 +1,6 @@
 // Stand-in for the host application's worktable pane (AnalysisForm.Worktable): the grid of the open
 // batch, sample stepping through the samples that the display settings let through, the view modes,
-// the ids of the grid's active row and the outlier flags and filters.
+// the ids of the grid's active row (joined to the data navigator), fill down and the outlier flags and filters.
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,5 +1,5 @@
 // Stand-in for the host application's grid (Grid.GridControlBase), built on the grid control
-// stand-in: column visibility and order, sorting, column settings files and the clipboard and print
+// stand-in: column visibility and order, sorting, column settings files, fill down and the clipboard and print
 // members, with logical names equal to the raw band and column keys.
 using System;
 using System.Collections.Generic;
