@@ -75,7 +75,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm
         {
             if (!m_grid.DisplayLayout.Bands.Exists(band))
                 return null;
-            return m_grid.DisplayLayout.Bands[band].Rows.FirstOrDefault(r => (r.ListObject.RowState & (DataRowState.Deleted | DataRowState.Detached)) == 0
+            return m_grid.DisplayLayout.Bands[band].Rows.FirstOrDefault(r => !GridControlBase.IsGone(r)
                 && (short)r.ListObject["SampleID"] == m_navigator.SampleId && (!ofCompound || (short)r.ListObject["CompoundID"] == m_navigator.CompoundId));
         }
 

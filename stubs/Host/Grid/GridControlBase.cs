@@ -155,6 +155,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid
         public void ExpandAll() { HostLog.Write("Grid.ExpandAll"); }
         public void CollapseAll() { HostLog.Write("Grid.CollapseAll"); }
 
+        /// <summary>True when the row's data row is deleted or no longer in its table.</summary>
+        internal static bool IsGone(UltraGridRow row)
+        {
+            return (row.ListObject.RowState & (DataRowState.Deleted | DataRowState.Detached)) != 0;
+        }
+
         /// <summary>The selected rows of the active cell's band, other than the active cell's row.</summary>
         private List<UltraGridRow> FillDownRows()
         {

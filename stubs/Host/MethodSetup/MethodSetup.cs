@@ -2,7 +2,6 @@
 // grid over the method data set, the method tasks with their task groups and the method error list.
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.Grid;
@@ -55,16 +54,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodSetup
         /// <summary>Deletes the selected rows (a compound's qualifiers with it) and drops them from the grid.</summary>
         public void DeleteRows()
         {
-            foreach (UltraGridRow row in m_grid.Selected.Rows.Where(r => !IsGone(r)).ToList())
+            foreach (UltraGridRow row in m_grid.Selected.Rows.Where(r => !GridControlBase.IsGone(r)).ToList())
                 row.ListObject.Delete();
             m_grid.Selected.Rows.Clear();
             foreach (UltraGridBand band in m_grid.DisplayLayout.Bands)
-                band.Rows.RemoveAll(IsGone);
-        }
-
-        private static bool IsGone(UltraGridRow row)
-        {
-            return (row.ListObject.RowState & (DataRowState.Deleted | DataRowState.Detached)) != 0;
+                band.Rows.RemoveAll(GridControlBase.IsGone);
         }
 
         public bool CanFillDown { get { return m_grid.CanFillDown; } }
