@@ -274,6 +274,12 @@ public class AddInNAME : IAddIn
             System.Configuration.Configuration configuration = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
             Assert.Equal("True", ((AppSettingsSection)configuration.GetSection("chromSpec")).Settings["FillPeaks"].Value);
             Assert.Equal("True", ((AppSettingsSection)configuration.GetSection("calCurve")).Settings["IsLogScaleX"].Value);
+
+            // Saving again into the same file replaces the sections' values.
+            m_host.Run(() => m_host.UI.SaveGraphicsSettingsTo(file));
+            configuration = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
+            Assert.Equal("False", ((AppSettingsSection)configuration.GetSection("chromSpec")).Settings["FillPeaks"].Value);
+            Assert.Equal("False", ((AppSettingsSection)configuration.GetSection("calCurve")).Settings["IsLogScaleX"].Value);
         }
         finally
         {

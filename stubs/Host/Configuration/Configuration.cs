@@ -160,14 +160,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Configuration
 
     internal static class PaneSection
     {
-        /// <summary>Replaces the named section with one that holds each setting as a key and value.</summary>
+        /// <summary>Writes each setting as a key and value into the named section, replacing what it held, or into a new section.</summary>
         internal static void Write(System.Configuration.Configuration configuration, string name, IDictionary<string, object> settings)
         {
-            AppSettingsSection section = new AppSettingsSection();
+            AppSettingsSection section = configuration.GetSection(name) as AppSettingsSection;
+            if (section == null)
+            {
+                section = new AppSettingsSection();
+                configuration.Sections.Add(name, section);
+            }
+            section.Settings.Clear();
             foreach (KeyValuePair<string, object> setting in settings)
                 section.Settings.Add(setting.Key, Convert.ToString(setting.Value, CultureInfo.InvariantCulture));
-            configuration.Sections.Remove(name);
-            configuration.Sections.Add(name, section);
         }
     }
 
