@@ -216,7 +216,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                 // determine the [target pane] and its original size
                 Pane targetPane = null;
                 // When AllPanes is false and no pane is selected, targetPane stays null and the
-                // ExplicitZoom branch fails on it.
+                // whole plot is exported.
                 if (!m_allPanes)
                 {
                     foreach (Pane pane in control.Panes)
@@ -244,7 +244,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                         zoom = m_zoom;
 
                         // if not drawing all panes, an individual pane is being exported (use it's size instead of the entire control)
-                        if (m_allPanes)
+                        if (null == targetPane)
                         {
                             // A fractional size is rounded up to the next pixel, e.g. 401 px at
                             // zoom 1.5 gives 601.5, so 602; a whole size is kept.
@@ -327,7 +327,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                 if (null != oImage)
                 {
                     // tell chart to draw itself to this image
-                    if (m_allPanes)
+                    if (null == targetPane)
                     {
                         // Drawing uses the unscaled size; the scale transform makes it fill the
                         // zoomed image.

@@ -87,6 +87,10 @@ public class PlotPaneTests
                 parameters.ImageFormat = ImageFormat.Jpeg;
                 pane.Export(parameters);
                 Assert.Equal(new Size(602, 150), ImageSize(file));
+                foreach (Agilent.MassSpectrometry.GUI.Plot.Pane each in m_host.Form.SampleDataPane.PlotControl.Panes)
+                    each.Selected = false;
+                pane.Export(parameters);
+                Assert.Equal(new Size(602, 302), ImageSize(file));
                 parameters.FitType = PrintPlotFitType.FitToPage;
                 parameters.PageSize = new SizeF(2, 1);
                 parameters.ImageFormat = ImageFormat.Png;
