@@ -345,6 +345,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                         // the field is nulled so the finally block does not dispose it a second
                         // time.
                         oImage.Transform = originalMatrix;
+                        originalMatrix.Dispose();
+                        originalMatrix = null;
                     }
 
                     // release matrix
@@ -394,6 +396,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                 if (null != newMatrix)
                 {
                     newMatrix.Dispose();
+                }
+                if (null != originalMatrix)
+                {
+                    originalMatrix.Dispose();
                 }
                 // The image is disposed before the stream is closed, so the metafile is finalized
                 // while its stream is still open.
