@@ -722,8 +722,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                     using (UIUtils.ScriptFile scriptFile = UIUtils.ScriptFile.ParseOptions(reader))
                     {
                         // Option parsing has already read part of the stream, so the stream is
-                        // rewound to the starting point before the script runner gets the reader.
+                        // rewound to the starting point, and the reader's buffered text dropped,
+                        // before the script runner gets the reader.
                         stream.Position = rawPos;
+                        reader.DiscardBufferedData();
                         return this.PresentationState.BeginRunScript(scriptFile.GetReferences(), scriptFile.GetImports(), scriptFile.Language, reader, this.ScriptInterface as MarshalByRefObject, callback, asyncState);
                     }
                 }

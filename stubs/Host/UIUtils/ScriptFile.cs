@@ -23,8 +23,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIUtils
         public string[] GetImports() { return m_imports.ToArray(); }
 
         /// <summary>
-        /// Reads the leading option lines; the first other line ends the header. The reader keeps no
-        /// buffered text, so a caller that rewinds the stream reads the whole script again.
+        /// Reads the leading option lines; the first other line ends the header. The reader keeps
+        /// what it has buffered beyond them.
         /// </summary>
         public static ScriptFile ParseOptions(StreamReader reader)
         {
@@ -44,7 +44,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIUtils
                     default: throw new FormatException("Unknown script option: " + parts[0]);
                 }
             }
-            reader.DiscardBufferedData();
             return file;
         }
 
