@@ -119,6 +119,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
             {
                 components.Dispose();
             }
+            // The presentation state outlives the dialog, so its handlers are removed here.
+            if (disposing && (m_navigator != null))
+            {
+                m_navigator.PresentationState.BatchFileClosing -= new System.EventHandler(PresentationState_BatchFileClosing);
+                m_navigator.PresentationState.BatchFileOpening -= new EventHandler(PresentationState_BatchFileOpening);
+                m_navigator.PresentationState.MethodEditingStarting -= new EventHandler(PresentationState_MethodEditingStarting);
+                m_navigator.PresentationState.MethodEditingEnding -= new EventHandler(PresentationState_MethodEditingEnding);
+            }
             base.Dispose(disposing);
         }
 

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls;
@@ -90,6 +92,14 @@ public class OutlierNavigatorTests
         finally
         {
             m_host.Run(() => m_host.UI.ExecuteCommand(null, typeof(CmdCloseMethod)));
+        }
+
+        // The closed navigators leave no handlers on the presentation state.
+        object state = m_host.Form.PresentationState;
+        foreach (string name in new[] { "BatchFileClosing", "BatchFileOpening", "MethodEditingStarting", "MethodEditingEnding" })
+        {
+            Delegate handlers = (Delegate)state.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(state);
+            Assert.DoesNotContain(handlers?.GetInvocationList() ?? new Delegate[0], h => h.Target is OutlierNavigatorDialog);
         }
     }
 }
