@@ -531,7 +531,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         /// </summary>
 		void ICompoundsAtAGlance.Copy()
 		{
-			m_window.ChromatogramControl.CopySelectedPane();
+			if (m_window != null) m_window.ChromatogramControl.CopySelectedPane();
 		}
 
         /// <summary>
@@ -543,7 +543,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			// get a SecurityException before anything reaches the clipboard.
 			SecurityPermission sp = new SecurityPermission(SecurityPermissionFlag.UnmanagedCode);
 			sp.Demand();
-			m_window.ChromatogramControl.CopyPage();
+			if (m_window != null) m_window.ChromatogramControl.CopyPage();
 		}
 
         /// <summary>

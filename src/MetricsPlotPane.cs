@@ -75,8 +75,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 		{
 			get
 			{
-				// Auto-scaling needs an active pane with data. The AutoScale setter does not check
-				// this, so callers should test this flag first.
+				// Auto-scaling needs an active pane with data. Without one, the AutoScale setter
+				// does nothing.
 				return null != this.MetricsPlotControl.GetActivePaneData();
 			}
 		}
@@ -97,7 +97,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			set
 			{
                 MetricsPlot.PlotData pd = this.MetricsPlotControl.GetActivePaneData();
-                pd.AutoScale = value;
+                if (null != pd)
+                    pd.AutoScale = value;
             }
 		}
 
