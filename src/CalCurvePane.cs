@@ -21,7 +21,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 		/// <summary>
 		/// Created on first request and owned here; disposed only when disposing is true.
 		/// </summary>
-		private CurveFitAssistantTable m_assitantTable;
+		private CurveFitAssistantTable m_assistantTable;
 
 		#region Constructor
 		internal CalCurvePane(UIState uiState)
@@ -37,10 +37,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			// if this throws.
 			try
 			{
-				if (disposing && m_assitantTable != null)
+				if (disposing && m_assistantTable != null)
 				{
-					m_assitantTable.Dispose();
-                    m_assitantTable = null;
+					m_assistantTable.Dispose();
+                    m_assistantTable = null;
 				}
 			}
 			finally
@@ -213,11 +213,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			{
 				// Lazily created once and reused, so scripts get the same table instance on every
 				// access.
-				if (m_assitantTable == null)
+				if (m_assistantTable == null)
 				{
-                    m_assitantTable = new CurveFitAssistantTable(UIState);
+                    m_assistantTable = new CurveFitAssistantTable(UIState);
 				}
-				return m_assitantTable;
+				return m_assistantTable;
 			}
 		}
 

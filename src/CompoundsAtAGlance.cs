@@ -738,9 +738,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			{
                 dlg.Text = Resources.Label_Properties;
 
-                // CreatePropertisPages creates the window if needed, so m_window is set before it
+                // CreatePropertyPages creates the window if needed, so m_window is set before it
                 // becomes the dialog owner below.
-                IPropertyPage[] pages = CreatePropertisPages();
+                IPropertyPage[] pages = CreatePropertyPages();
 				dlg.AddRange(pages);
 				dlg.ShowDialog(m_window);
 			}
@@ -822,7 +822,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 
         #region internal methods
 
-        internal IPropertyPage[] CreatePropertisPages()
+        internal IPropertyPage[] CreatePropertyPages()
         {
             // Pages come from the window's chromatogram control, so the window must exist even if
             // it was never shown.

@@ -157,7 +157,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                 pages = m_uiState.MainForm.SampleDataPane.PlotControl.CreatePropertyPages();
                 dlg.AddRange(pages);
 
-                pages = m_uiState.CompoundsAtAGlance.CreatePropertisPages();
+                pages = m_uiState.CompoundsAtAGlance.CreatePropertyPages();
                 dlg.AddRange(pages);
 
                 dlg.ShowDialog(MainForm);

@@ -22,7 +22,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         /// </summary>
         private DataNavigator m_navigator;
 
-        private FlagFilterManager m_flagFilterMaanger;
+        private FlagFilterManager m_flagFilterManager;
 
         private DataTable m_table;
 
@@ -85,7 +85,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
             m_dataGridView.DataSource = null;
             
             m_navigator = navigator;
-            m_flagFilterMaanger = flagFilterManager;
+            m_flagFilterManager = flagFilterManager;
 
             InstrumentType type = navigator.PresentationState.InstrumentType;
             QuantitationDataSet data = navigator.PresentationState.Context.BatchDataSet;
@@ -162,14 +162,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         {
             m_table.Clear();
 
-            int filterCount = m_flagFilterMaanger.Count;
+            int filterCount = m_flagFilterManager.Count;
 
             // Enabled filters are grouped by the relation they apply to. Only the three relation
             // names tested below are used; filters on any other relation never produce rows.
             Dictionary<string, List<IFlagFilter>> dictionary = new Dictionary<string, List<IFlagFilter>>();
             for (int i = 0; i != filterCount; ++i)
             {
-                IFlagFilter filter = m_flagFilterMaanger[i];
+                IFlagFilter filter = m_flagFilterManager[i];
                 if (filter.Enabled)
                 {
                     string relationName = filter.RelationName;
