@@ -576,17 +576,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 					// Lets pending paint finish so the layout is applied to a fully drawn window.
 					m_window.Update();
 
-					ICompoundsAtAGlance agia = this;
+					ICompoundsAtAGlance compoundsAtAGlance = this;
 					try
 					{
-						agia.SetupGraphics(layout.SampleFilter, layout.SampleOrder, layout.CompoundFilter, layout.CompoundOrder,
+						compoundsAtAGlance.SetupGraphics(layout.SampleFilter, layout.SampleOrder, layout.CompoundFilter, layout.CompoundOrder,
 							layout.OrganizeRows, layout.Overlay, layout.ReviewMode, layout.WrapRows,
 							layout.Baselines, layout.FillPeaks, layout.Normalize, layout.UncertaintyBand);
 					}
 					catch (ApplicationCommandException ex)
 					{
-						agia.ShowExceptionMessage(ex);
-						agia.ShowSetupGraphicsDialog();
+						compoundsAtAGlance.ShowExceptionMessage(ex);
+						compoundsAtAGlance.ShowSetupGraphicsDialog();
 					}
                 }
 			}

@@ -138,25 +138,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
             if (!(ps.EditingMethod))
                 return null;
             
-            MethodSetupSession mss = MethodSetupSession.GetInstance(ps.Context);
-            if (mss is null)
+            MethodSetupSession session = MethodSetupSession.GetInstance(ps.Context);
+            if (session is null)
                 return null;
 
-            Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodValidationMessage[] emess = mss.ValidateMethodSetup();
-            var ames = new System.Collections.Generic.List<MethodValidationMessage>();
+            Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodValidationMessage[] messages = session.ValidateMethodSetup();
+            var scriptMessages = new System.Collections.Generic.List<MethodValidationMessage>();
             // A null result from validation becomes an empty array, so null from this method only
             // means there was nothing to validate.
-            if ((!(emess == null)))
+            if ((!(messages == null)))
             {
-                foreach (var em in emess)
+                foreach (var message in messages)
                 {
                     // Each message is wrapped in the script-facing type so callers receive
                     // IMethodValidationMessage instances.
-                    ames.Add(new MethodValidationMessage(em));
+                    scriptMessages.Add(new MethodValidationMessage(message));
                 }
             }
 
-            return ames.ToArray();
+            return scriptMessages.ToArray();
         }
 
         /// <summary>
@@ -166,13 +166,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         {
             get
             {
-                var tcr = _EditMethodState.GetTargetCompoundRow();
+                var targetCompoundRow = _EditMethodState.GetTargetCompoundRow();
                 // When there is no current target compound, scripts get null instead of a row
                 // wrapper around nothing.
-                if ((tcr is null))
+                if ((targetCompoundRow is null))
                     return null;
                 else
-                    return new ScriptDataRow(tcr); 
+                    return new ScriptDataRow(targetCompoundRow); 
             }
         }
         #endregion

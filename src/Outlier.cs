@@ -41,13 +41,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         /// </summary>
         UIScriptIF.IOutlierInfo UIScriptIF.IOutlier.GetOutlierInfo(UIScriptIF.IDataRow row)
         {
-            ScriptDataRow SDR = row as ScriptDataRow;
-            if (SDR == null)
+            ScriptDataRow scriptRow = row as ScriptDataRow;
+            if (scriptRow == null)
                 return null;
 
             // Details are looked up under this rule's own flag column, so the caller cannot choose
             // another column.
-            Agilent.MassSpectrometry.DataAnalysis.Quantitative.OutlierInfo info = m_outlier.GetOutlierInfo(SDR.Row, m_outlier.OutlierColumn);
+            Agilent.MassSpectrometry.DataAnalysis.Quantitative.OutlierInfo info = m_outlier.GetOutlierInfo(scriptRow.Row, m_outlier.OutlierColumn);
             return new OutlierInfo(info);
         }
 

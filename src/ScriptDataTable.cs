@@ -51,17 +51,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 
 		string[] Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIF.IDataTable.GetColumnNames()
 		{
-			List<string> a = new List<string>();
+			List<string> columnNames = new List<string>();
 			DataTable table = Table;
 			if (table != null)
 			{
 				for (int i = 0; i < table.Columns.Count; i++)
 				{
-					a.Add(table.Columns[i].ColumnName);
+					columnNames.Add(table.Columns[i].ColumnName);
 				}
 			}
 
-			return a.ToArray();
+			return columnNames.ToArray();
 		}
 
 

@@ -58,7 +58,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         private MethodErrorListPane m_methodErrorListPane = null;
         private SampleDataPane m_sampleDataPane = null;
         private MetricsPlotPane m_metricsPlotPane = null;
-        private CompoundsAtAGlance m_multipleSamplesView = null;
+        private CompoundsAtAGlance m_compoundsAtAGlance = null;
         private StatusBar m_statusBar = null;
 
         private Control m_control = null;
@@ -161,10 +161,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                     m_metricsPlotPane.Dispose();
                     m_metricsPlotPane = null;
                 }
-                if (m_multipleSamplesView != null)
+                if (m_compoundsAtAGlance != null)
                 {
-                    m_multipleSamplesView.Dispose();
-                    m_multipleSamplesView = null;
+                    m_compoundsAtAGlance.Dispose();
+                    m_compoundsAtAGlance = null;
                 }
                 if (m_statusBar != null)
                 {
@@ -206,11 +206,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         {
             get
             {
-                if (m_multipleSamplesView == null)
+                if (m_compoundsAtAGlance == null)
                 {
-                    m_multipleSamplesView = new CompoundsAtAGlance(this);
+                    m_compoundsAtAGlance = new CompoundsAtAGlance(this);
                 }
-                return m_multipleSamplesView;
+                return m_compoundsAtAGlance;
             }
         }
 
@@ -790,11 +790,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         {
             get
             {
-                if (m_multipleSamplesView == null)
+                if (m_compoundsAtAGlance == null)
                 {
-                    m_multipleSamplesView = new CompoundsAtAGlance(this);
+                    m_compoundsAtAGlance = new CompoundsAtAGlance(this);
                 }
-                return m_multipleSamplesView;
+                return m_compoundsAtAGlance;
             }
         }
 
@@ -922,38 +922,38 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         /// </summary>
         private IPane ControlToIPane(Control ctrl)
         {
-            IUIState v = this;
+            IUIState uiState = this;
             if (ctrl is Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm.Worktable)
             {
-                return v.WorktablePane;
+                return uiState.WorktablePane;
             }
             else if (ctrl is Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm.CalCurve)
             {
-                return v.CalCurvePane;
+                return uiState.CalCurvePane;
             }
             else if (ctrl is Agilent.MassSpectrometry.DataAnalysis.Quantitative.AnalysisForm.ChromSpec)
             {
-                return v.ChromSpecPane;
+                return uiState.ChromSpecPane;
             }
             else if (ctrl is Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodSetup.QuantMethodCtrl)
             {
-                return v.MethodTablePane;
+                return uiState.MethodTablePane;
             }
             else if (ctrl is Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodSetup.MethodTasksControl)
             {
-                return v.MethodTasksPane;
+                return uiState.MethodTasksPane;
             }
             else if (ctrl is Agilent.MassSpectrometry.DataAnalysis.Quantitative.MethodSetup.MethodErrorListCtrl)
             {
-                return v.MethodErrorListPane;
+                return uiState.MethodErrorListPane;
             }
             else if (ctrl is Agilent.MassSpectrometry.DataAnalysis.Quantitative.SampleData.SampleDataControl)
             {
-                return v.SampleDataPane;
+                return uiState.SampleDataPane;
             }
             else if (ctrl is Agilent.MassSpectrometry.DataAnalysis.Quantitative.MetricsPlot.MetricsPlotControl)
             {
-                return v.MetricsPlot;
+                return uiState.MetricsPlot;
             }
             return null;
         }

@@ -207,12 +207,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls {
         {
             // A null result from the navigator is turned into an empty array, so scripts never
             // receive null from this method.
-            var ret = DataNavigator.GetFilteredCompoundKeys();
+            var compoundKeys = DataNavigator.GetFilteredCompoundKeys();
             var filteredCmpdKeyList = new List<ICompoundKey>();
-            if (ret != null)
+            if (compoundKeys != null)
             {
-                for (int i = 0; i < ret.Length; i++)
-                   filteredCmpdKeyList.Add(new CompoundKey(ret[i]));
+                for (int i = 0; i < compoundKeys.Length; i++)
+                   filteredCmpdKeyList.Add(new CompoundKey(compoundKeys[i]));
             }
             return filteredCmpdKeyList.ToArray();
 
@@ -269,12 +269,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls {
             // The list built here always ends with one extra entry (type 0, segment -1) so scripts
             // can pick "all segments" even when no segment filters exist; an empty or null source
             // yields just that one entry.
-            var infoTyped = DataNavigator.GetTimeSegmentFilters();
+            var filterInfos = DataNavigator.GetTimeSegmentFilters();
             var tsFilterList = new List<TimeSegmentFilter>();
-            if (infoTyped != null)
+            if (filterInfos != null)
             {
-                for (int i = 0; i < infoTyped.Length; i++)
-                    tsFilterList.Add(new TimeSegmentFilter(infoTyped[i]));
+                for (int i = 0; i < filterInfos.Length; i++)
+                    tsFilterList.Add(new TimeSegmentFilter(filterInfos[i]));
             }
             // add support for selecting all 
             tsFilterList.Add(new TimeSegmentFilter(new TimeSegmentFilterInfo(0, -1)));
@@ -303,12 +303,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls {
         {
             // The returned array always carries a trailing entry (type 0, null group) that stands
             // for selecting all compound groups; a null source yields only that entry.
-            var infoTyped = DataNavigator.GetCompoundGroupFilters();
+            var filterInfos = DataNavigator.GetCompoundGroupFilters();
             var cmpdGroupFilterList = new List<CompoundGroupFilter>();
-            if (infoTyped != null)
+            if (filterInfos != null)
             {
-                for (int i = 0; i < infoTyped.Length; i++)
-                    cmpdGroupFilterList.Add(new CompoundGroupFilter(infoTyped[i]));
+                for (int i = 0; i < filterInfos.Length; i++)
+                    cmpdGroupFilterList.Add(new CompoundGroupFilter(filterInfos[i]));
             }
             // add support for selecting all 
             cmpdGroupFilterList.Add(new CompoundGroupFilter(new CompoundGroupFilterInfo(0, (string)null)));
@@ -323,12 +323,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls {
             // The returned array always ends with an entry (type 0, compound id -1, null ISTD)
             // that stands for selecting all internal standards; a null source yields only that
             // entry.
-            var infoTyped = DataNavigator.GetISTDFilters();
+            var filterInfos = DataNavigator.GetISTDFilters();
             var istdFilterList = new List<ISTDFilter>();
-            if (infoTyped != null)
+            if (filterInfos != null)
             {
-                for (int i = 0; i < infoTyped.Length; i++)
-                    istdFilterList.Add(new ISTDFilter(infoTyped[i]));
+                for (int i = 0; i < filterInfos.Length; i++)
+                    istdFilterList.Add(new ISTDFilter(filterInfos[i]));
             }
             // add support for selecting all 
             istdFilterList.Add(new ISTDFilter(new ISTDFilterInfo(0, (short)-1, (string)null)));
