@@ -135,7 +135,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
             // Unlike the guarded properties, this returns null rather than throwing when no method
             // is being edited or no setup session exists for the current context.
             var ps = m_uiState.MainForm.PresentationState;
-            if (!(ps.EditingMethod))
+            if (!ps.EditingMethod)
                 return null;
             
             MethodSetupSession session = MethodSetupSession.GetInstance(ps.Context);
@@ -146,7 +146,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
             var scriptMessages = new System.Collections.Generic.List<MethodValidationMessage>();
             // A null result from validation becomes an empty array, so null from this method only
             // means there was nothing to validate.
-            if ((!(messages == null)))
+            if (messages != null)
             {
                 foreach (var message in messages)
                 {
@@ -169,7 +169,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                 var targetCompoundRow = _EditMethodState.GetTargetCompoundRow();
                 // When there is no current target compound, scripts get null instead of a row
                 // wrapper around nothing.
-                if ((targetCompoundRow is null))
+                if (targetCompoundRow is null)
                     return null;
                 else
                     return new ScriptDataRow(targetCompoundRow); 

@@ -163,7 +163,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                     // Only a comma delimiter gets the culture-dependent encoding from
                     // GetCsvEncoding. Tab or any other delimiter is written with the system ANSI
                     // code page.
-                    if (("," == delimiter))
+                    if ("," == delimiter)
                         enc = GetCsvEncoding();
 
                     // Disposing the writer flushes it and closes the stream. The outer using then

@@ -37,9 +37,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         /// </summary>
         UIScriptIF.IOutlier IOutlierDetector.GetOutlier(OutlierColumns outlierType)
         {
-            // The detector is fetched for whichever batch is currently loaded on every call. The
-            // data set must be a QuantitationDataSet, or the cast throws.
-            var olDetector = Agilent.MassSpectrometry.DataAnalysis.Quantitative.OutlierDetector.GetInstance((QuantitationDataSet)m_uiState.PresentationState.Context.BatchDataSet);
+            // The detector is fetched for whichever batch is currently loaded on every call.
+            var olDetector = Agilent.MassSpectrometry.DataAnalysis.Quantitative.OutlierDetector.GetInstance(m_uiState.PresentationState.Context.BatchDataSet);
             var ol = olDetector.GetOutlierByType(outlierType);
             // No outlier of this type gives null rather than an empty wrapper.
             if (ol == null)

@@ -240,7 +240,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 					// total counts as done so there is no division by zero.
 					double progressPercent = 0;
 					if( 0 != total ) {
-						progressPercent = ( double )e.CurrentStep / ( double )total;
+						progressPercent = ( double )e.CurrentStep / total;
 					}
 					else {
 						progressPercent = 1.0;

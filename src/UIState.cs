@@ -482,7 +482,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                 {
                     return null;
                 }
-                return (istdRow.CompoundName);
+                return istdRow.CompoundName;
             }
         }
 
@@ -553,8 +553,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                 {
                     ps.PerformCompliancePreCommand(parent, ((IComplianceLightCommand)cmd).Name, cmd.ActionString);
                 }
-                object ret = ps.ExecuteCommand(cmd);
-                return ret;
+                return ps.ExecuteCommand(cmd);
             }
             catch (Exception e)
             {
