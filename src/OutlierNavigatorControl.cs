@@ -162,12 +162,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         {
             m_table.Clear();
 
-            int filterCount = m_flagFilterManager.Count;
+            int count = m_flagFilterManager.Count;
 
             // Enabled filters are grouped by the relation they apply to. Only the three relation
             // names tested below are used; filters on any other relation never produce rows.
             Dictionary<string, List<IFlagFilter>> dictionary = new Dictionary<string, List<IFlagFilter>>();
-            for (int i = 0; i != filterCount; ++i)
+            for (int i = 0; i != count; ++i)
             {
                 IFlagFilter filter = m_flagFilterManager[i];
                 if (filter.Enabled)
@@ -191,9 +191,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
             QuantitationDataSet data = m_navigator.PresentationState.Context.QuantitationDataSet;
             short batchId = m_navigator.BatchId;
 
-            // filterCount is reused as the loop bound for each table in turn.
-            filterCount = data.Batch.Count;
-            for (int i = 0; i != filterCount; ++i)
+            // count is reused as the loop bound for each table in turn.
+            count = data.Batch.Count;
+            for (int i = 0; i != count; ++i)
             {
                 QuantitationDataSet.BatchRow sample = data.Batch[i];
                 // Only rows of the navigator's current batch are listed.
@@ -216,8 +216,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
                 }
             }
 
-            filterCount = data.TargetCompound.Count;
-            for (int i = 0; i != filterCount; ++i)
+            count = data.TargetCompound.Count;
+            for (int i = 0; i != count; ++i)
             {
                 QuantitationDataSet.TargetCompoundRow compound = data.TargetCompound[i];
                 if (compound.BatchID != batchId)
