@@ -612,10 +612,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			PrinterSettings prsettings = PrinterSettings;
 			PlotPageSettings pgsettings = PageSettings;
 
-			using (PrintDoc pod = new PrintDoc(m_window.ChromatogramControl, prsettings, pgsettings))
+			using (PrintDoc document = new PrintDoc(m_window.ChromatogramControl, prsettings, pgsettings))
 			{
 				// Regional metric setting selects the measurement units used in the preview.
-				PrintUtils.PrintPreviewPlot(pod, RegionInfo.CurrentRegion.IsMetric);
+				PrintUtils.PrintPreviewPlot(document, RegionInfo.CurrentRegion.IsMetric);
 			}
 			// Saved after the print document is disposed. A cancelled preview still saves the
 			// orientation as it stands.
@@ -632,9 +632,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			PrinterSettings prsettings = PrinterSettings;
 			PlotPageSettings pgsettings = PageSettings;
 
-			using (PrintDoc pod = new PrintDoc(m_window.ChromatogramControl, prsettings, pgsettings))
+			using (PrintDoc document = new PrintDoc(m_window.ChromatogramControl, prsettings, pgsettings))
 			{
-				PrintUtils.PrintPlot(pod, true, RegionInfo.CurrentRegion.IsMetric);
+				PrintUtils.PrintPlot(document, true, RegionInfo.CurrentRegion.IsMetric);
 			}
 			SavePrinterSettings(prsettings);
 		}

@@ -160,12 +160,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 		/// <summary/>
 		public override void Copy()
 		{
-			Pane epane = this.PlotControl.GetSelectedPane();
-			if (null != epane)
+			Pane selectedPane = this.PlotControl.GetSelectedPane();
+			if (null != selectedPane)
 			{
 				// The data object starts empty, so only the pane image is put on the clipboard.
 				PlotUtils.PutPaneImageOnClipboard(
-					new Pane[] {epane},
+					new Pane[] {selectedPane},
 					new DataObject() // new data object -- neither HTML nor Excel clipboard formats are supported
 					);
 			}
@@ -323,14 +323,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
             if (plotControl == null)
                 return false;
 
-            IPlottableGrid ig = plotControl.PlottableGrid;
+            IPlottableGrid plottableGrid = plotControl.PlottableGrid;
 
-            if (ig == null)
+            if (plottableGrid == null)
                 return false;
 
             // The name is first mapped to the grid's plottable column, and that column is then
             // checked.
-            return ig.IsPlottableColumn(ig.GetPlottableColumn(column));
+            return plottableGrid.IsPlottableColumn(plottableGrid.GetPlottableColumn(column));
         }
         #endregion
     }

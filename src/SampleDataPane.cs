@@ -212,7 +212,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			// Shared by the handlers below; set from the start event so step messages can show
 			// "step N of total".
 			int total = 0;
-			ProgressChangedEventHandler pc = delegate( object sender, ProgressChangedEventArgs e ) {
+			ProgressChangedEventHandler progressChanged = delegate( object sender, ProgressChangedEventArgs e ) {
 				ProgressDialog dlg = ( ProgressDialog )sender;
 				AnalysisEventArgs args = ( AnalysisEventArgs )e.UserState;
 				// CurrentStep is zero based, so one is added for display: step 0 of 5 shows as 1
@@ -273,7 +273,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 					// the dialog shows a marquee with no step count.
 					if( ps.EditingMethod ) {
 						dlg.Marquee = false;
-						dlg.ProgressChanged += pc;
+						dlg.ProgressChanged += progressChanged;
 					}
 					else {
 						dlg.Marquee = true;
@@ -304,9 +304,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 		/// </summary>
 		bool ISampleDataPane.CanExtractSpectrum {
 			get {
-				IRange tr = SamplePlotControl.TimeRange;
+				IRange timeRange = SamplePlotControl.TimeRange;
 
-				return ( null != tr );
+				return ( null != timeRange );
 			}
 		}
 
@@ -316,13 +316,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 				return;
 			}
 
-			IRange tr = spc.TimeRange;
+			IRange timeRange = spc.TimeRange;
 
-			if( null == tr ) {
+			if( null == timeRange ) {
 				return;
 			}
 
-			spc.ShowSpectrum( tr.Start, tr.End );
+			spc.ShowSpectrum( timeRange.Start, timeRange.End );
 		}
 
 		NormalizeType ISampleDataPane.NormalizeType {
@@ -346,28 +346,28 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 		ISignalInfo[] ISampleDataPane.GetAvailableSignals() {
 			Signal[] signals = SamplePlotControl.GetAvailableSignals();
 
-			List<ISignalInfo> si = new List<ISignalInfo>();
+			List<ISignalInfo> signalInfos = new List<ISignalInfo>();
 			if( null != signals ) {
 				for( int i = 0; i < signals.Length; i++ ) {
-					si.Add( new SignalInfo( signals[i] ) );
+					signalInfos.Add( new SignalInfo( signals[i] ) );
 				}
 			}
 
-			return si.ToArray();
+			return signalInfos.ToArray();
 		}
 
 		ISignalInfo[] ISampleDataPane.GetDisplayedSignals()
 		{
 			Signal[] signals = SamplePlotControl.GetDisplayedSignals();
 
-			List<ISignalInfo> si = new List<ISignalInfo>();
+			List<ISignalInfo> signalInfos = new List<ISignalInfo>();
 			if( null != signals ) {
 				for( int i = 0; i < signals.Length; i++ ) {
-					si.Add( new SignalInfo( signals[i] ) );
+					signalInfos.Add( new SignalInfo( signals[i] ) );
 				}
 			}
 
-			return si.ToArray();
+			return signalInfos.ToArray();
 		}
 
 		/// <summary>
@@ -442,8 +442,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 		void ISampleDataPane.ShowPropertiesDialog() {
 			using( OptionsDialog dlg = new OptionsDialog() ) {
 				dlg.Text = Resources.Label_Properties;
-				IPropertyPage[] ipp = SamplePlotControl.CreatePropertyPages();
-				dlg.AddRange( ipp );
+				IPropertyPage[] pages = SamplePlotControl.CreatePropertyPages();
+				dlg.AddRange( pages );
 				dlg.ShowDialog( SamplePlotControl );
 			}
 		}
