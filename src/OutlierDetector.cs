@@ -39,12 +39,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
         {
             // The detector is fetched for whichever batch is currently loaded on every call.
             var olDetector = Agilent.MassSpectrometry.DataAnalysis.Quantitative.OutlierDetector.GetInstance(m_uiState.PresentationState.Context.BatchDataSet);
-            var ol = olDetector.GetOutlierByType(outlierType);
+            var outlier = olDetector.GetOutlierByType(outlierType);
             // No outlier of this type gives null rather than an empty wrapper.
-            if (ol == null)
+            if (outlier == null)
                 return null;
             else
-                return new Outlier(m_uiState, ol);
+                return new Outlier(m_uiState, outlier);
         }
     }
 }

@@ -96,12 +96,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			if (table!=null)
 			{
 
-				DataRow[] rws = table.Select(expression);
-				if (rws != null)
+				DataRow[] dataRows = table.Select(expression);
+				if (dataRows != null)
 				{
-					for (int i = 0; i < rws.Length; i++)
+					for (int i = 0; i < dataRows.Length; i++)
 					{
-						rows.Add(new Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls.ScriptDataRow(rws[i]));
+						rows.Add(new Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls.ScriptDataRow(dataRows[i]));
 					}
 				}
 			}
@@ -117,12 +117,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls
 			DataTable table = Table;
 			if (table!=null)
 			{
-				DataRow[] rws = table.Select(expression, sort);
-				if (rws != null)
+				DataRow[] dataRows = table.Select(expression, sort);
+				if (dataRows != null)
 				{
-					for (int i = 0; i < rws.Length; i++)
+					for (int i = 0; i < dataRows.Length; i++)
 					{
-						rows.Add(new Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls.ScriptDataRow(rws[i]));
+						rows.Add(new Agilent.MassSpectrometry.DataAnalysis.Quantitative.UIScriptIFImpls.ScriptDataRow(dataRows[i]));
 					}
 				}
 			}
